@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TargetPosScript : MonoBehaviour {
+
+	public int targetNum = 0;
+			
+}

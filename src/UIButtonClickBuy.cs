@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UIButtonClickBuy : MonoBehaviour {
+
+	void OnClick()
+	{
+		UIGameOverController.Instance.buyRecommandGoods ();
+	}
+}

@@ -1,0 +1,41 @@
+/*
+ * Each frame, fits this camera's viewport rect and orthographic size to the screen area between
+ * two marker transforms, as seen through a source camera that defaults to the main one; nothing
+ * changes until both markers are set.
+ */
+using UnityEngine;
+
+[ExecuteInEditMode]
+[RequireComponent(typeof(Camera))]
+[AddComponentMenu("NGUI/UI/Viewport Camera")]
+public class UIViewport : MonoBehaviour {
+	public Camera sourceCamera;
+	public Transform topLeft;
+	public Transform bottomRight;
+	public float fullSize = 1f;
+	
+	Camera mCam;
+
+	void Start () {
+		mCam = camera;
+		if (sourceCamera == null) sourceCamera = Camera.main;
+	}
+		
+	void LateUpdate () {
+		if (topLeft != null && bottomRight != null) {
+			Vector3 tl = sourceCamera.WorldToScreenPoint(topLeft.position);
+			Vector3 br = sourceCamera.WorldToScreenPoint(bottomRight.position);
+
+			// Viewport rects start at the bottom-left, so the bottom-right marker gives y; on a
+			// 1000x500 screen, tl (100,400) and br (600,100) give x 0.1, y 0.2, width 0.5, height
+			// 0.6.
+			Rect rect = new Rect(tl.x / Screen.width, br.y / Screen.height,
+				(br.x - tl.x) / Screen.width, (tl.y - br.y) / Screen.height);
+			
+			float ratio = fullSize * rect.height;
+
+			if (rect != mCam.rect) mCam.rect = rect;
+			if (mCam.orthographicSize != ratio) mCam.orthographicSize = ratio;
+		}
+	}
+}
