@@ -1,0 +1,110 @@
+// Stand-in of the Unity engine (not Unity): Input (mouse, keys, touches), set by the host through Host.Tap,
+// MouseDown, MouseUp, Touch and PressKey for the next frame; Touch, TouchPhase, KeyCode.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class Input
+	{
+		internal static Vector3 mousePos;
+		internal static readonly bool[] down = new bool[3];
+		internal static readonly bool[] up = new bool[3];
+		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
+		internal static readonly List<Touch> touches = new List<Touch>();
+		static readonly List<Action> queued = new List<Action>();
+
+		public static Vector3 mousePosition { get { return mousePos; } }
+		public static int touchCount { get { return touches.Count; } }
+
+		public static bool GetMouseButtonDown(int button)
+		{
+			return button >= 0 && button < 3 && down[button];
+		}
+
+		public static bool GetMouseButtonUp(int button)
+		{
+			return button >= 0 && button < 3 && up[button];
+		}
+
+		public static bool GetKeyDown(KeyCode key)
+		{
+			return keysDown.Contains(key);
+		}
+
+		public static Touch GetTouch(int index)
+		{
+			if (index < 0 || index >= touches.Count)
+				throw new ArgumentException("Index out of bounds.");
+			return touches[index];
+		}
+
+		internal static void Queue(Action action)
+		{
+			queued.Add(action);
+		}
+
+		internal static void BeginFrame()
+		{
+			foreach (Action a in queued)
+				a();
+			queued.Clear();
+		}
+
+		internal static void EndFrame()
+		{
+			Array.Clear(down, 0, down.Length);
+			Array.Clear(up, 0, up.Length);
+			keysDown.Clear();
+			touches.Clear();
+		}
+
+		internal static void Reset()
+		{
+			EndFrame();
+			queued.Clear();
+			mousePos = Vector3.zero;
+		}
+	}
+
+	public struct Touch
+	{
+		readonly TouchPhase touchPhase;
+		readonly Vector3 touchPosition;
+
+		internal Touch(TouchPhase phase, Vector3 position)
+		{
+			touchPhase = phase;
+			touchPosition = position;
+		}
+
+		public TouchPhase phase { get { return touchPhase; } }
+		public Vector3 position { get { return touchPosition; } }
+	}
+
+	public enum TouchPhase
+	{
+		Began,
+		Moved,
+		Stationary,
+		Ended,
+		Canceled
+	}
+
+	public enum KeyCode
+	{
+		None = 0,
+		Backspace = 8,
+		Tab = 9,
+		Return = 13,
+		Escape = 27,
+		Space = 32,
+		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		UpArrow = 273,
+		DownArrow = 274,
+		RightArrow = 275,
+		LeftArrow = 276,
+		Menu = 319
+	}
+}
