@@ -816,7 +816,7 @@ public class UIShopController : MonoBehaviour {
 				} else {
 					int price = DataManager.Instance.GetWeaponPricesAlter(tempSelectWeapon, 0);
 					if (DataManager.Instance.myWool.Value - price >= 0) {
-						NativeExtention.Instance.CompleteInAppPurchase("" + (10));
+						NativeExtention.Instance.CompleteInAppPurchase("" + (7 + tempSelectWeapon));
 						DataManager.Instance.myWool.Value -= price;
 					} else {
 						UILobbyController.Instance.lackWool();
@@ -1437,7 +1437,7 @@ public class UIShopController : MonoBehaviour {
 		} else {
 			int price = DataManager.Instance.inGameBulletPriceAlter[currentSkill];
 			if (DataManager.Instance.myWool.Value - price >= 0) {
-				NativeExtention.Instance.CompleteInAppPurchase("" + (11 + currentSkill));
+				NativeExtention.Instance.CompleteInAppPurchase("" + (13 + currentSkill));
 				DataManager.Instance.myWool.Value -= price;
 			} else {
 				UILobbyController.Instance.lackWool();
