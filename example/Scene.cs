@@ -64,14 +64,17 @@ public static class Scene
 	{
 		foreach (FieldInfo field in script.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
-			if (field.DeclaringType.Assembly == typeof(GameObject).Assembly || field.GetValue(script) as UnityEngine.Object != null)
+			if (field.DeclaringType.Namespace == "UnityEngine" || field.GetValue(script) as UnityEngine.Object != null)
 				continue;
 			if (field.FieldType == typeof(GameObject))
 				field.SetValue(script, Widget(field.Name, script.gameObject));
 			else if (field.FieldType == typeof(Transform))
 				field.SetValue(script, Obj(field.Name, script.gameObject).transform);
-			else if (typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract
-				&& field.FieldType.Assembly != script.GetType().Assembly)
+			else if (!typeof(Component).IsAssignableFrom(field.FieldType) || field.FieldType.IsAbstract)
+				continue;
+			else if (field.FieldType.Namespace == "UnityEngine" || typeof(UIWidget).IsAssignableFrom(field.FieldType)
+				|| typeof(UIButton).IsAssignableFrom(field.FieldType) || typeof(UISlider).IsAssignableFrom(field.FieldType)
+				|| typeof(UICheckbox).IsAssignableFrom(field.FieldType) || field.FieldType == typeof(UIEventListener))
 				field.SetValue(script, Obj(field.Name, script.gameObject).AddComponent(field.FieldType));
 		}
 	}

@@ -38,7 +38,7 @@ public static class NGUITools
 		Object.Destroy(obj);
 	}
 
-	// true: the object and every object below it become active.
+	// true: the object becomes active (its children as Activate says).
 	// false: the object is deactivated, which makes its whole tree inactive; the children keep their own state.
 	public static void SetActive(GameObject go, bool state)
 	{
@@ -56,8 +56,18 @@ public static class NGUITools
 		}
 	}
 
+	// As NGUI 2 on Unity 4: the children are activated only when none of them is active (a tree saved
+	// inactive as a whole); otherwise they keep their own state.
 	static void Activate(Transform t)
 	{
+		for (int i = 0; i < t.childCount; ++i)
+		{
+			if (t.GetChild(i).gameObject.activeSelf)
+			{
+				t.gameObject.SetActive(true);
+				return;
+			}
+		}
 		for (int i = 0; i < t.childCount; ++i)
 		{
 			Activate(t.GetChild(i));
