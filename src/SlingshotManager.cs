@@ -147,7 +147,7 @@ public class SlingshotManager : MonoBehaviour
 			
 			//<<<<<<<<<<<<<<<MAX 체크 추가
 		if (DataManager.Instance.m_numSlingshot.Value < MAX_NUM_SLINGSHOT) {
-					if( DataManager.Instance.m_curAddSlingshotTime.Value > ADD_SLINGSHOT_TIME)
+					if( DataManager.Instance.m_curAddSlingshotTime.Value >= ADD_SLINGSHOT_TIME)
 					{
 						DataManager.Instance.m_curAddSlingshotTime.Value = DataManager.Instance.m_curAddSlingshotTime.Value % ADD_SLINGSHOT_TIME ;
 					}
