@@ -82,6 +82,12 @@ public class ScoreManager : MonoBehaviour {
 				UIGameController.Instance.ComboBonusAnimation();
 
 		}
+		else if(bComboPlay) {
+			// A miss ends the combo at once, as three seconds without a hit do.
+			m_startTime = Time.time - 3.1f;
+			CheckComboDelay();
+			UIGameController.Instance.ComboFailed();
+		}
 	}
 	
 	void CheckComboDelay() {
