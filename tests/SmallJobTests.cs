@@ -121,4 +121,60 @@ public class SmallJobTests : GameTest
 		Assert.True(contact == null);
 		NoErrors();
 	}
+
+	// Job 27: the viewport camera fits its markers, a pulse grows and fades then goes, the rank list
+	// fills its grid, the Chinese font is chosen, and the held support model follows the grade in play.
+	[Fact]
+	public void ViewportPulseListFontAndSupportModel()
+	{
+		Host.SetScreen(1000, 500);
+		Camera main = Scene.Obj("Main Camera:Camera").GetComponent<Camera>();
+		main.tag = "MainCamera";
+		UIViewport viewport = Scene.Script<UIViewport>("Viewport", null, v =>
+		{
+			v.topLeft = Scene.Obj("TL").transform;
+			v.bottomRight = Scene.Obj("BR").transform;
+			v.topLeft.position = new Vector3(-0.8f, 0.6f, 0);
+			v.bottomRight.position = new Vector3(0.2f, -0.6f, 0);
+		});
+		PulseScript pulse = Scene.Script<PulseScript>("Pulse:Renderer");
+		pulse.renderer.material.SetColor("_Color", new Color(1, 1, 1, 1));
+		PopupListScript list = Scene.Script<PopupListScript>("List", null, l =>
+		{
+			l.rootGrid = Scene.Obj("Panel:UIDraggablePanel/Grid:UIGrid");
+			l.itemPrefab = Host.NewPrefab("Row");
+			Scene.Obj("Icon:UISprite", l.itemPrefab);
+			l.itemCount = 6;
+		});
+		Scene.Script<UIFontManager>("Fonts", null, f => typeof(UIFontManager).GetField("_uiFonts",
+			System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(f, new[] { Scene.Obj("Font:UIFont").GetComponent<UIFont>() }));
+		UILabel label = Scene.Obj("Label:UILabel").GetComponent<UILabel>();
+		label.gameObject.AddComponent<UILocalizeFont>();
+		BulletSupportScript support = Scene.Script<BulletSupportScript>("Support", null,
+			b => b.supportPrefabs = Enumerable.Range(0, 6).Select(i => Host.NewPrefab("support" + i)).ToArray());
+		GameManager.Instance.currBulletGrade = GameManager.bulletGrade.EGG;
+		GameManager.Instance.currState = GameManager.gameState.GAME;
+		Host.Frames(10);
+
+		Assert.Equal(0.6f, viewport.camera.rect.height, 3);
+		Assert.Equal(0.25f, viewport.camera.rect.width, 3);
+		Assert.Equal(0.6f, viewport.camera.orthographicSize, 3);
+		Assert.True(pulse.transform.localScale.x > 2);
+		Assert.True(pulse.renderer.material.GetColor("_Color").a < 1);
+		Transform grid = list.rootGrid.transform;
+		Assert.Equal(6, grid.childCount);
+		Assert.Equal(new[] { "rank_1", "rank_2", "rank_3", "rank_4", "rank_empty", "rank_empty" },
+			Enumerable.Range(0, 6).Select(i => grid.GetChild(i).GetChild(0).GetComponent<UISprite>().spriteName));
+		Assert.NotEqual(grid.GetChild(0).localPosition, grid.GetChild(1).localPosition);
+		Assert.Equal("Chinese", Localization.instance.currentLanguage);
+		Assert.NotNull(label.font);
+		Assert.True(GameObject.Find("support3(Clone)").activeSelf);
+		Assert.Null(GameObject.Find("support0(Clone)"));
+
+		GameManager.Instance.currState = GameManager.gameState.MENU;
+		Host.Seconds(1.5f);
+		Assert.Null(GameObject.Find("support3(Clone)"));
+		Assert.True(pulse == null);
+		NoErrors();
+	}
 }
