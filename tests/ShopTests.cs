@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -24,12 +23,11 @@ public class ShopTests : GameTest
 		Popup("_UI/Prefeb/Panel Popup Ok");
 		lobby = Scene.Script<UILobbyController>("UI Lobby Controller", null, l =>
 		{
-			inApp = Scene.Script<InAppManager>("Panel InApp", l.gameObject, Fill);
+			inApp = Scene.Script<InAppManager>("Panel InApp", l.gameObject);
 			Scene.Widgets(inApp.gameObject, "LackLabel", "Buy Wool Tap", "Buy Coin Tap");
 			inApp.gameObject.SetActive(false);
 			l.m_inappPanel = inApp.gameObject;
 			Scene.Widgets(l.gameObject, "m_rightPanel/Panel Show Coin/Coin", "m_rightPanel/Panel Show Coin/Wool", "m_giftButton/holo");
-			Fill(l);
 		});
 		shop = Scene.Script<UIShopController>("UI Choose Controller", null, s =>
 		{
@@ -67,7 +65,6 @@ public class ShopTests : GameTest
 				Scene.Widgets(go, "m_weaponDescription/chartBgYellow" + k, "m_weaponDescription/chartBgBlue" + k);
 			foreach (string c in "item,Level,Description,upText,Price Label1,Price Label2,upButton,buyButton,CoinSprite1,CoinSprite2".Split(','))
 				Scene.Widgets(go, "m_skillUpgradePanel/" + c, "m_skillBuyPanel/" + c);
-			Fill(s);
 		});
 	}
 
@@ -78,23 +75,9 @@ public class ShopTests : GameTest
 		NoErrors();
 	}
 
-	// Scene.Fill skips classes built in the engine's assembly (all of src): the scene's links, made here.
-	static void Fill(Component s)
-	{
-		foreach (FieldInfo f in s.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-		{
-			if (f.GetValue(s) as Object != null)
-				continue;
-			if (f.FieldType == typeof(GameObject))
-				f.SetValue(s, Scene.Widget(f.Name, s.gameObject));
-			else if (typeof(Component).IsAssignableFrom(f.FieldType))
-				f.SetValue(s, Scene.Obj(f.Name, s.gameObject).AddComponent(f.FieldType));
-		}
-	}
-
 	static void Popup(string path)
 	{
-		Scene.Prefab(path, p => Fill(p.AddComponent<UIPopup>()));
+		Scene.Prefab(path, p => Scene.Fill(p.AddComponent<UIPopup>()));
 	}
 
 	static T Box<T>(string name, GameObject parent, string sprite) where T : UICheckbox
@@ -290,7 +273,6 @@ public class ShopTests : GameTest
 		{
 			for (int i = 0; i < 5; i++)
 				Scene.Widgets(a.gameObject, "m_attack/" + i, "m_speed/" + i, "m_switch/" + i);
-			Fill(a);
 		});
 		for (int i = 0; i < level; i++)
 			d.LevelUpWeapon(grade);
