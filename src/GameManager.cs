@@ -293,6 +293,15 @@ public class GameManager : MonoBehaviour
 			}
 		}
 
+		// The final wolf fought from the sheep popup (UIGameController.startFinalWolf): the popup is
+		// quit, so its countdown ends nothing; continueGame / continueBuy settle the game.
+		if (sheepAddPopup != null && UIGameController.Instance.bRevanging)
+		{
+			bQuitSheepAddPopup = true;
+			Destroy(sheepAddPopup);
+			sheepAddPopup = null;
+		}
+
 		if (currState == gameState.GAME && !gamePausing)
 		{
 			UpdateGame();
