@@ -81,16 +81,6 @@ public class UIEventListener : MonoBehaviour
 			onClick(gameObject);
 		}
 	}
-
-	public static UIEventListener Get(GameObject go)
-	{
-		UIEventListener listener = go.GetComponent<UIEventListener>();
-		if (listener == null)
-		{
-			listener = go.AddComponent<UIEventListener>();
-		}
-		return listener;
-	}
 }
 
 public class UISlider : IgnoreTimeScale

@@ -10,8 +10,8 @@ namespace Umeng
 		// Calls made so far, e.g. "onResume", "onPause", "onKillProcess", "Buy:item:1:500".
 		public static List<string> Events = new List<string>();
 
-		public static string AppKey { get; set; } = "";
-		public static string ChannelId { get; set; } = "";
+		public static string AppKey { get; } = "";
+		public static string ChannelId { get; } = "";
 
 		public static void onResume(string appKey, string channelId)
 		{

@@ -35,19 +35,9 @@ namespace UnityEngine
 			return go.GetComponent<T>();
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return go.GetComponent(type);
-		}
-
 		public T[] GetComponentsInChildren<T>() where T : Component
 		{
 			return go.GetComponentsInChildren<T>(false);
-		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
-		{
-			return go.GetComponentsInChildren<T>(includeInactive);
 		}
 
 		public Renderer renderer { get { return go.renderer; } }
@@ -102,11 +92,6 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName)
 		{
 			return Coroutines.Start(this, methodName);
-		}
-
-		public void StopAllCoroutines()
-		{
-			Coroutines.StopAll(this);
 		}
 	}
 

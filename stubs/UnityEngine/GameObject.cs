@@ -45,11 +45,10 @@ namespace UnityEngine
 			}
 		}
 
-		// Unity 4 (obsolete): reads activeInHierarchy, writes as SetActive.
+		// Unity 4 (obsolete): reads activeInHierarchy.
 		public bool active
 		{
 			get { return activeInHierarchy; }
-			set { SetActive(value); }
 		}
 
 		public void SetActive(bool value)

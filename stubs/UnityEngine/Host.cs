@@ -121,11 +121,6 @@ namespace UnityEngine
 			Input.Queue(delegate { Input.mousePos = screenPos; Input.up[0] = true; });
 		}
 
-		public static void Touch(TouchPhase phase, Vector3 screenPos)
-		{
-			Input.Queue(delegate { Input.mousePos = screenPos; Input.touches.Add(new Touch(phase, screenPos)); });
-		}
-
 		public static void PressKey(KeyCode key)
 		{
 			Input.Queue(delegate { Input.keysDown.Add(key); });
@@ -208,7 +203,6 @@ namespace UnityEngine
 
 		public static float time { get { return (float)t; } }
 		public static float deltaTime { get { return dt; } }
-		public static float fixedDeltaTime { get { return fixedStep; } }
 		public static float realtimeSinceStartup { get { return (float)real; } }
 		public static int frameCount { get { return frames; } }
 
@@ -293,14 +287,6 @@ namespace UnityEngine
 		{
 			return max <= min ? min : rng.Next(min, max);
 		}
-
-		// max included.
-		public static float Range(float min, float max)
-		{
-			return min + (float)rng.NextDouble() * (max - min);
-		}
-
-		public static float value { get { return (float)rng.NextDouble(); } }
 	}
 
 	public class UnityException : Exception

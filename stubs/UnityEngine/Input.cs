@@ -1,5 +1,5 @@
-// Stand-in of the Unity engine (not Unity): Input (mouse, keys, touches), set by the host through Host.Tap,
-// MouseDown, MouseUp, Touch and PressKey for the next frame; Touch, TouchPhase, KeyCode.
+// Stand-in of the Unity engine (not Unity): Input (mouse, keys, touches), mouse and keys set by the host through
+// Host.Tap, MouseDown, MouseUp and PressKey for the next frame (no touches); Touch, TouchPhase, KeyCode.
 using System;
 using System.Collections.Generic;
 
@@ -70,41 +70,18 @@ namespace UnityEngine
 	public struct Touch
 	{
 		readonly TouchPhase touchPhase;
-		readonly Vector3 touchPosition;
-
-		internal Touch(TouchPhase phase, Vector3 position)
-		{
-			touchPhase = phase;
-			touchPosition = position;
-		}
 
 		public TouchPhase phase { get { return touchPhase; } }
-		public Vector3 position { get { return touchPosition; } }
 	}
 
 	public enum TouchPhase
 	{
 		Began,
-		Moved,
-		Stationary,
-		Ended,
-		Canceled
+		Moved
 	}
 
 	public enum KeyCode
 	{
-		None = 0,
-		Backspace = 8,
-		Tab = 9,
-		Return = 13,
-		Escape = 27,
-		Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273,
-		DownArrow = 274,
-		RightArrow = 275,
-		LeftArrow = 276,
-		Menu = 319
+		Escape = 27
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in of the Unity engine (not Unity): what is seen and heard, as plain state the host can read —
 // Animation/AnimationState (clips by name with host-given lengths), Renderer/Material (colours and textures by
-// property), Texture/Texture2D (LoadImage reads PNG/JPEG sizes), AudioClip/AudioSource (PlayedClips), ParticleEmitter.
+// property), Texture/Texture2D (LoadImage reads PNG/JPEG widths), AudioClip/AudioSource (PlayedClips), ParticleEmitter.
 using System;
 using System.Collections.Generic;
 
@@ -91,30 +91,10 @@ namespace UnityEngine
 				s.playing = false;
 		}
 
-		public void Stop(string name)
-		{
-			AnimationState s;
-			if (states.TryGetValue(name, out s))
-				s.playing = false;
-		}
-
 		public bool IsPlaying(string name)
 		{
 			AnimationState s;
 			return states.TryGetValue(name, out s) && s.IsPlaying();
-		}
-
-		public bool isPlaying
-		{
-			get
-			{
-				foreach (AnimationState s in states.Values)
-				{
-					if (s.IsPlaying())
-						return true;
-				}
-				return false;
-			}
 		}
 
 		public AnimationState this[string name] { get { return State(name); } }
@@ -159,7 +139,6 @@ namespace UnityEngine
 			colors[propertyName] = color;
 		}
 
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return texture; } set { texture = value; } }
 
 		internal override void CopyFrom(Object source)
@@ -191,35 +170,18 @@ namespace UnityEngine
 				}
 				return shared;
 			}
-			set
-			{
-				shared = value;
-				ownsMaterial = true;
-			}
-		}
-
-		public Material sharedMaterial
-		{
-			get { return shared; }
-			set
-			{
-				shared = value;
-				ownsMaterial = false;
-			}
 		}
 	}
 
 	public class Texture : Object
 	{
 		internal int w;
-		internal int h;
 
 		public Texture()
 		{
 		}
 
 		public int width { get { return w; } }
-		public int height { get { return h; } }
 	}
 
 	public class Texture2D : Texture
@@ -227,10 +189,9 @@ namespace UnityEngine
 		public Texture2D(int width, int height)
 		{
 			w = width;
-			h = height;
 		}
 
-		// PNG (size from the IHDR chunk) or JPEG (size from the SOF marker): true; anything else: false.
+		// PNG (width from the IHDR chunk) or JPEG (width from the SOF marker): true; anything else: false.
 		public bool LoadImage(byte[] data)
 		{
 			if (data == null)
@@ -238,7 +199,6 @@ namespace UnityEngine
 			if (data.Length >= 24 && data[0] == 0x89 && data[1] == 0x50 && data[2] == 0x4E && data[3] == 0x47 && data[12] == 'I' && data[13] == 'H' && data[14] == 'D' && data[15] == 'R')
 			{
 				w = BigEndian(data, 16, 4);
-				h = BigEndian(data, 20, 4);
 				return true;
 			}
 			if (data.Length >= 4 && data[0] == 0xFF && data[1] == 0xD8 && data[2] == 0xFF)
@@ -250,7 +210,6 @@ namespace UnityEngine
 					int length = BigEndian(data, i + 2, 2);
 					if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
 					{
-						h = BigEndian(data, i + 5, 2);
 						w = BigEndian(data, i + 7, 2);
 						break;
 					}
@@ -277,8 +236,7 @@ namespace UnityEngine
 	public enum AudioRolloffMode
 	{
 		Logarithmic,
-		Linear,
-		Custom
+		Linear
 	}
 
 	public class AudioSource : Behaviour

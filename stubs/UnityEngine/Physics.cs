@@ -36,7 +36,6 @@ namespace UnityEngine
 		[SerializeField] Vector3 boxCenter = Vector3.zero;
 		[SerializeField] Vector3 boxSize = Vector3.one;
 
-		public Vector3 center { get { return boxCenter; } set { boxCenter = value; } }
 		public Vector3 size { get { return boxSize; } set { boxSize = value; } }
 
 		internal override void GetBox(out Vector3 min, out Vector3 max)
@@ -76,12 +75,9 @@ namespace UnityEngine
 	{
 		internal Collider hitCollider;
 		internal Vector3 hitPoint;
-		internal float hitDistance;
 
 		public Collider collider { get { return hitCollider; } }
 		public Vector3 point { get { return hitPoint; } }
-		public float distance { get { return hitDistance; } }
-		public Transform transform { get { return hitCollider == null ? null : hitCollider.transform; } }
 	}
 
 	public static class Physics
@@ -102,7 +98,6 @@ namespace UnityEngine
 				{
 					best = t;
 					hitInfo.hitCollider = c;
-					hitInfo.hitDistance = t;
 					hitInfo.hitPoint = ray.GetPoint(t);
 				}
 			}

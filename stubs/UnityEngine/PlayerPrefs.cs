@@ -1,4 +1,4 @@
-// Stand-in of the Unity engine (not Unity): PlayerPrefs — ints, floats and strings by key, kept in memory and,
+// Stand-in of the Unity engine (not Unity): PlayerPrefs — ints and strings by key, kept in memory and,
 // when the host sets FilePath, in that file (one "type<TAB>key<TAB>value" line per key, \ escapes) so that
 // values last between runs.
 using System;
@@ -45,25 +45,6 @@ namespace UnityEngine
 			Set(key, 'i', value.ToString(CultureInfo.InvariantCulture));
 		}
 
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			KeyValuePair<char, string> v;
-			float result;
-			if (values.TryGetValue(key, out v) && v.Key == 'f' && float.TryParse(v.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
-				return result;
-			return defaultValue;
-		}
-
-		public static void SetFloat(string key, float value)
-		{
-			Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture));
-		}
-
 		public static string GetString(string key)
 		{
 			return GetString(key, "");
@@ -85,12 +66,6 @@ namespace UnityEngine
 		public static bool HasKey(string key)
 		{
 			return values.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			if (values.Remove(key))
-				Save();
 		}
 
 		public static void DeleteAll()
