@@ -11,11 +11,11 @@ namespace UnityEngine
 		internal static readonly bool[] down = new bool[3];
 		internal static readonly bool[] up = new bool[3];
 		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-		internal static readonly List<Touch> touches = new List<Touch>();
 		static readonly List<Action> queued = new List<Action>();
 
 		public static Vector3 mousePosition { get { return mousePos; } }
-		public static int touchCount { get { return touches.Count; } }
+		// The host gives no touches: taps come as the mouse, as in the editor.
+		public static int touchCount { get { return 0; } }
 
 		public static bool GetMouseButtonDown(int button)
 		{
@@ -34,9 +34,7 @@ namespace UnityEngine
 
 		public static Touch GetTouch(int index)
 		{
-			if (index < 0 || index >= touches.Count)
-				throw new ArgumentException("Index out of bounds.");
-			return touches[index];
+			throw new ArgumentException("Index out of bounds.");
 		}
 
 		internal static void Queue(Action action)
@@ -56,7 +54,6 @@ namespace UnityEngine
 			Array.Clear(down, 0, down.Length);
 			Array.Clear(up, 0, up.Length);
 			keysDown.Clear();
-			touches.Clear();
 		}
 
 		internal static void Reset()
@@ -69,9 +66,7 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		readonly TouchPhase touchPhase;
-
-		public TouchPhase phase { get { return touchPhase; } }
+		public TouchPhase phase { get { return default(TouchPhase); } }
 	}
 
 	public enum TouchPhase
