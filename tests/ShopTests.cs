@@ -291,33 +291,48 @@ public class ShopTests : GameTest
 	}
 
 	// Job 10: a boost checked fills the free choose slot and costs its price unless a free booster
-	// is left; clicking the slot gives it back; the lobby's mini slot shows the active boosts.
+	// is left; a third boost is refused; clicking a slot gives its boost back, and another can then
+	// be chosen. Nothing sets a boost into the lobby's mini slot, which shows none.
 	[Theory]
 	[InlineData(0)]
 	[InlineData(1)]
-	public void BoostFillsASlotAndTheCostTheSlotGivesItBack(int free)
+	public void TwoBoostsFillTheSlotsAndTheCostASlotGivesOneBack(int free)
 	{
 		d.m_curDogCount.Value = free;
-		GameManager.Instance.activeSlot1 = GameManager.bulletOption.DOG;
-		GameManager.Instance.activeSlot2 = GameManager.bulletOption.BOMB;
 		Host.Frame();
-		UICheckbox boost = shop.m_ChooseBoosts[1], slot = shop.chooseSlot1.GetComponent<UICheckbox>();
-		Host.Click(boost.gameObject);
-		Target("ChooseBoost", boost.gameObject);
-
-		Assert.True(slot.isChecked);
-		Assert.Equal("skill_dog", slot.checkSprite.spriteName);
+		UICheckbox slot1 = shop.chooseSlot1.GetComponent<UICheckbox>(), slot2 = shop.chooseSlot2.GetComponent<UICheckbox>();
+		Choose(1);
+		Assert.True(slot1.isChecked);
+		Assert.Equal("skill_dog", slot1.checkSprite.spriteName);
 		Assert.Equal(free == 0 ? 200 : 0, d.CurEquipPrice);
 
-		Host.Click(slot.gameObject);
-		Target("ChooseSlot", slot.gameObject);
-		lobby.SetMiniSlot();
+		Choose(3);
+		Choose(0);
+		Assert.False(shop.m_ChooseBoosts[0].isChecked);
+		Assert.Equal("skill_dog skill_bomb", slot1.checkSprite.spriteName + " " + slot2.checkSprite.spriteName);
+		Assert.True(slot2.isChecked);
+		Assert.Equal((free == 0 ? 200 : 0) + 400, d.CurEquipPrice);
 
-		Assert.False(boost.isChecked);
-		Assert.Equal(0, d.CurEquipPrice);
+		Host.Click(slot1.gameObject);
+		Target("ChooseSlot", slot1.gameObject);
+		Assert.False(shop.m_ChooseBoosts[1].isChecked);
+		Assert.Equal(400, d.CurEquipPrice);
+		Choose(0);
+		Assert.True(shop.m_ChooseBoosts[0].isChecked);
+		Assert.Equal("skill_shot", slot1.checkSprite.spriteName);
+		Assert.Equal(500, d.CurEquipPrice);
+
+		lobby.SetMiniSlot();
 		Assert.Equal(GameManager.bulletOption.NULL, GameManager.Instance.activeSlot1);
 		Assert.Equal("bullet_button1", lobby.m_equipSprite1.GetComponent<UISprite>().spriteName);
-		Assert.Equal("skill_bomb", lobby.m_equipSprite2.GetComponent<UISprite>().spriteName);
+		Assert.Equal("bullet_button1", lobby.m_equipSprite2.GetComponent<UISprite>().spriteName);
+	}
+
+	// The player clicks a boost's box, whose button calls ChooseBoost.
+	void Choose(int boost)
+	{
+		Host.Click(shop.m_ChooseBoosts[boost].gameObject);
+		Target("ChooseBoost", shop.m_ChooseBoosts[boost].gameObject);
 	}
 
 	// ChooseBoost2 picks skill 1 (pierce), ChooseBoost5 the clip upgrade (row 4).
