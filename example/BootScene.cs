@@ -1,7 +1,7 @@
 /*
  * The boot scene as the engine loads it: the "UI Controller" object (UIController, SceneSwitch) with its
  * UI camera, fade, in-app, pause and scene-button panels, "Popup Pos" and the five screens in EUIScene
- * order, plus the sound manager. Each screen holds only what its Start and SetActivity reach on the way
+ * order, plus the sound and slingshot managers. Each screen holds only what its Start and SetActivity reach on the way
  * to the lobby; the Game and GameOver screens are their bare controllers. Objects are named after the
  * fields that hold them.
  */
@@ -13,6 +13,7 @@ public static class BootScene
 	public static UIController Build()
 	{
 		Scene.Obj("gameManager:SoundManager");
+		Scene.Obj("Slingshot Manager:SlingshotManager");
 		return Scene.Script<UIController>("UI Controller", null, c =>
 		{
 			GameObject root = c.gameObject;

@@ -28,6 +28,7 @@ public static class Program
 			Host.Frames(2);
 			PrintLobby(lobby);
 		}
+		Host.Quit();
 		Console.WriteLine(Host.Errors.Count == 0 ? "no errors" : Host.Errors.Count + " errors:\n" + string.Join("\n", Host.Errors));
 	}
 

@@ -224,8 +224,6 @@ public class DataManager : MonoBehaviour
 		{
 			swBGM = 1;
 			swEffSound = 1;
-			// Lets SlingshotManager credit the time spent away on resume.
-			IsFirstGame = 1;
 			m_numSlingshot.Value = 5;
 			gameLevel.Value = 1;
 			for(int i = 1; i < 30; i++)
@@ -238,6 +236,20 @@ public class DataManager : MonoBehaviour
 
 		clipMax = clipMaxData[clipLevel];
 		clipSize = clipSizeData[clipLevel];
+	}
+
+	// SlingshotManager stores the quit time on pause and quit; from then on it credits the time away.
+	void OnApplicationPause(bool pause)
+	{
+		if(pause)
+		{
+			IsFirstGame = 1;
+		}
+	}
+
+	void OnApplicationQuit()
+	{
+		IsFirstGame = 1;
 	}
 
 	public int GetWeaponLevel(int weapon)

@@ -90,7 +90,7 @@ public class GameManager : MonoBehaviour
 	//======== mode and state
 	public gameMode currentGameMode;
 	public gameState currState = gameState.MENU;
-	public gameState preState = gameState.GAME;
+	public gameState preState = gameState.MENU;
 	public bool bStartGame;
 	public bool gamePausing;
 	public bool bPopup;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class UmengManager : MonoBehaviour {
 	
-	private bool isPause = true;
+	private bool isPause = false;
 	
 	void Awake () {
 		DontDestroyOnLoad(transform.gameObject);

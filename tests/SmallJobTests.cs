@@ -58,7 +58,8 @@ public class SmallJobTests : GameTest
 		NoErrors();
 	}
 
-	// Job 25: the analytics stand-in hears the start, a pause, the resume and the quit.
+	// Job 25: the analytics stand-in hears the start (Awake, then the engine's OnApplicationPause(false)), a pause,
+	// the resume and the quit.
 	[Fact]
 	public void UmengReportsResumePauseAndQuit()
 	{
@@ -69,7 +70,7 @@ public class SmallJobTests : GameTest
 		Host.Resume();
 		Host.Quit();
 
-		Assert.Equal(new[] { "onResume", "onPause", "onResume", "onKillProcess" }, Umeng.Analytics.Events);
+		Assert.Equal(new[] { "onResume", "onResume", "onPause", "onResume", "onKillProcess" }, Umeng.Analytics.Events);
 	}
 
 	// Job 27: a ButtonManager click swaps its two faces; click-sound buttons play their effects.

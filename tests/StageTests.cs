@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -297,22 +298,34 @@ public class StageTests : GameTest
 		SlingshotManager.Instance.QuitSlingshotTime = DateTime.Now.AddSeconds(-seconds).ToString();
 	}
 
-	// Job 15: one slingshot per 600 counted seconds, and the time away credited on resume.
+	// Job 15: one slingshot per 600 counted seconds, the time away credited on resume, and on the next run
+	// as the engine starts the boot scene's scripts.
 	[Fact]
 	public void SlingshotsRefillWithTimeAndTimeAway()
 	{
-		Data.m_numSlingshot.Value = 2;
+		string file = Path.GetTempFileName();
+		PlayerPrefs.FilePath = file;
+		Data.m_numSlingshot.Value = 0;
 		Data.m_curAddSlingshotTime.Value = 598;
 		Scene.Obj("Slingshot Manager:SlingshotManager");
 		Host.Seconds(2.1f);
-		Assert.Equal(3, Data.m_numSlingshot.Value);
+		Assert.Equal(1, Data.m_numSlingshot.Value);
 		Assert.Equal(0, Data.m_curAddSlingshotTime.Value);
 
 		Host.Pause();
 		Away(700);
 		Host.Resume();
-		Assert.Equal(4, Data.m_numSlingshot.Value);
+		Assert.Equal(2, Data.m_numSlingshot.Value);
 		Assert.Equal(100, Data.m_curAddSlingshotTime.Value);
+
+		Host.Quit();
+		Away(1300);
+		Host.Reset();
+		PlayerPrefs.FilePath = file;
+		BootScene.Build();
+		File.Delete(file);
+		Assert.Equal(4, Data.m_numSlingshot.Value);
+		Assert.Equal(200, Data.m_curAddSlingshotTime.Value);
 		NoErrors();
 	}
 

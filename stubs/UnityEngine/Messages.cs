@@ -108,8 +108,8 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + name + " has no receiver! (" + go.name + ")");
 		}
 
-		// After anything that may change whether the object's scripts are active: Awake once when the object is
-		// first active in the hierarchy, then OnEnable/OnDisable as they turn on or off; children too.
+		// After anything that may change whether the object's scripts are active: Awake (then OnApplicationPause(false))
+		// once when the object is first active in the hierarchy, then OnEnable/OnDisable as they turn on or off; children too.
 		internal static void Refresh(GameObject go)
 		{
 			foreach (Component c in go.components.ToArray())
@@ -127,6 +127,8 @@ namespace UnityEngine
 			{
 				c.awoken = true;
 				Call(c, "Awake");
+				// As Unity at start: each script hears that the application is not paused.
+				Call(c, "OnApplicationPause", true, false);
 				if (c.destroyed)
 					return;
 				goActive = c.go.activeInHierarchy;
