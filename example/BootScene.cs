@@ -10,6 +10,8 @@ using UnityEngine;
 
 public static class BootScene
 {
+	const string BulletModels = "Bip001/Bip001 Pelvis/Bip001 Spine/Bip001 Spine1/Bip001 Neck/Bip001 L Clavicle/Bip001 L UpperArm/Bip001 L Forearm/Bip001 L Hand/bullet/";
+
 	public static UIController Build()
 	{
 		Scene.Obj("gameManager:SoundManager");
@@ -75,7 +77,7 @@ public static class BootScene
 	static void Shop(UILobbyController lobby)
 	{
 		UIShopController s = lobby.m_shopPanel.AddComponent<UIShopController>();
-		Fields(s, "m_spriteStones:UISprite", "m_bulletTitle:UILabel", "m_bulletRightBtn:UISlicedSprite", "m_bulletLeftBtn",
+		Fields(s, "m_gili", "m_anni", "m_bulletUpgradeSprite:UISprite", "m_spriteStones:UISprite", "m_bulletTitle:UILabel", "m_bulletRightBtn:UISlicedSprite", "m_bulletLeftBtn",
 			"m_upgradeArrow", "m_weaponDescription", "m_charDescription", "m_charBuy", "m_skillDescription", "m_skillUpBtn",
 			"m_skillBuyBtn", "m_bulletUpgradeButtonEL:UIEventListener", "m_bulletUpgradePriceSprite", "m_bulletUpgradePriceLabel:UILabel");
 		Scene.Widgets(s.m_weaponDescription, "upgrade:UISprite", "chartBgYellow1:UISprite", "chartBgYellow2:UISprite",
@@ -95,6 +97,9 @@ public static class BootScene
 			s.m_Stones[i] = Scene.Obj("Stone" + i + ":UICheckbox", s.gameObject);
 			Scene.Widgets(s.m_Stones[i], "Coin:UILabel", "Lock:UISprite", "Text:UILabel", "Bg:UISlicedSprite");
 			s.m_StoneSprites[i] = Scene.Obj("Sprite:UISprite", s.m_Stones[i]).GetComponent<UISprite>();
+			// Each character's bullet models, one per grade, in its hand.
+			Scene.Obj(BulletModels + i, s.m_gili);
+			Scene.Obj(BulletModels + i, s.m_anni);
 		}
 		s.m_bulletUpgrades = new GameObject[5];
 		for (int i = 0; i < 5; i++)

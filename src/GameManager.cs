@@ -1242,10 +1242,6 @@ public class GameManager : MonoBehaviour
 		// Records; the game-over screen computes stars, stage unlocks and skill unlocks itself.
 		DataManager data = DataManager.Instance;
 		int score = ScoreManager.Instance.GetGameScore() + ScoreManager.Instance.GetBonusScore();
-		if (score > data.bestScore.Value)
-		{
-			data.bestScore.Value = score;
-		}
 		if (p_hitWolfNum.Value > data.mostWolfKill.Value)
 		{
 			data.mostWolfKill.Value = p_hitWolfNum.Value;
@@ -1260,6 +1256,12 @@ public class GameManager : MonoBehaviour
 			data.BestCombo = combo;
 		}
 		GainExp(score / 10);
+		// The best is the score the game-over screen shows: with the bonus of the level now reached.
+		score = ScoreManager.Instance.GetGameScore() + ScoreManager.Instance.GetBonusScore();
+		if (score > data.bestScore.Value)
+		{
+			data.bestScore.Value = score;
+		}
 		data.addGainedMoney();
 		data.GameCount++;
 

@@ -123,7 +123,8 @@ public class PetManager : MonoBehaviour
 		}
 		wolf.bHit = true;
 		wolf.bHitByDogs = true;
-		wolf.hitDamage = biteDamage * (1 + DataManager.Instance.GetUnlockSkills(2));
+		// Raised by the dog skill level's percent, as the shop's upgrade panel tells the player.
+		wolf.hitDamage = biteDamage * (100 + DataManager.Instance.skillUpgradePercentage[2, DataManager.Instance.GetUnlockSkills(2)]) / 100.0f;
 		Vector3 dir = wolf.transform.position - transform.position;
 		dir.y = 0;
 		wolf.hitDir = dir.normalized;

@@ -68,30 +68,37 @@ public class GameOverTests : GameTest
 		return parent.transform.FindChild(child).GetComponent<UILabel>().text;
 	}
 
+	// A story game ended by GameManager.GameOver: 1,000 points at level 2 with 40% give 102 experience,
+	// level 3 at 6%, and the score shown with level 3's bonus is the best stored.
 	[Fact]
 	public void GameOverShowsTheStageResultAndNextStageGoesToItsPanel()
 	{
 		ui.m_prevBestScore = 900;
 		ui.m_prevLevel = 2;
 		ui.m_prevExp = 40;
-		data.gameLevel.Value = 3;
+		data.gameLevel.Value = 2;
 		data.m_numSlingshot.Value = 1;
-		game.currExp = 20;
 		game.p_hitWolfNum.Value = 12;
 		game.p_saveSheep.Value = 3;
 		ScoreManager.Instance.p_gameScore.Value = 1000;
-
-		Finish(3, 2, true, false);
+		game.currentGameMode = GameManager.gameMode.STAGE;
+		game.currentStage = 3;
+		game.currentQuestOneStatus = GameManager.gameQuestStatus.FINISHED;
+		game.currentQuestTwoStatus = GameManager.gameQuestStatus.FINISHED;
+		game.currState = GameManager.gameState.GAME;
+		game.GameOver();
+		Host.Seconds(5f);
 
 		Assert.Equal("900", over.m_bestScoreCountLavel.text);
 		Assert.Equal("12", over.m_wolfCountLabel.text);
 		Assert.Equal("3", over.m_saveCountLabel.text);
 		Assert.Equal("1,030", over.m_scoreCountLabel.text);
+		Assert.Equal(1030, data.bestScore.Value);
 		Assert.Equal("Lv. 3", over.m_levelCountLabel.text);
-		Assert.Equal("20%", over.m_levelPercentCountLabel.text);
-		Assert.Equal(20, ui.CharacterLevelPercent);
+		Assert.Equal("6%", over.m_levelPercentCountLabel.text);
+		Assert.Equal(6, ui.CharacterLevelPercent);
 		Assert.Equal(5, data.m_numSlingshot.Value);
-		Assert.Equal("完成 1", over.m_taskLabel.text);
+		Assert.Equal("完成 2", over.m_taskLabel.text);
 		Assert.True(over.m_stars[2].activeSelf);
 		Assert.Equal(2, data.GetUnlockStagesState(2));
 		Assert.Equal(0, data.GetUnlockStagesState(3));

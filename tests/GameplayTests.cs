@@ -68,6 +68,23 @@ public class GameplayTests : GameTest
 		NoErrors();
 	}
 
+	// A dog charge used: the dogs bite a wolf for biteDamage raised by the dog skill's percent (level 2: +30%).
+	[Fact]
+	public void DogsBiteWithTheSkillLevelsAttackRaise()
+	{
+		GameManager gm = NewGame();
+		DataManager.Instance.SetUnlockSkills(2, 2);
+		PetManager pet = Scene.Script<PetManager>("Pet");
+		pet.biteDamage = 50f;
+		enemyManager wolf = NextWolf();
+		gm.bulletCounts[(int)GameManager.bulletOption.DOG] = 1;
+		pet.bUseSazawhoo = true;
+		Host.Frames(2);
+
+		Assert.Equal(100 - 65f, wolf.healthBarScript.currHealth, 3);
+		NoErrors();
+	}
+
 	[Fact]
 	public void ATapShootsTheWolfAndTheKillScoresWithComboCoinsAndCounters()
 	{

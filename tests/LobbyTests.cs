@@ -6,7 +6,6 @@ using Xunit;
 // Jobs 4-8: daily reward, lobby menu, options, help pages, characters; the daily streak rules.
 public class LobbyTests : GameTest
 {
-	const string Model = "Bip001/Bip001 Pelvis/Bip001 Spine/Bip001 Spine1/Bip001 Neck/Bip001 L Clavicle/Bip001 L UpperArm/Bip001 L Forearm/Bip001 L Hand/bullet/";
 	readonly DataManager d = DataManager.Instance;
 
 	public override void Dispose()
@@ -58,14 +57,6 @@ public class LobbyTests : GameTest
 		d.lastLaunchDay = d.lastRewardDay = Day(1);
 		UILobbyController l = Lobby();
 		UIShopController shop = UIShopController.Instance;
-		shop.m_gili = Scene.Obj("Gili", shop.gameObject);
-		shop.m_anni = Scene.Obj("Anni", shop.gameObject);
-		shop.m_bulletUpgradeSprite = Scene.Obj("Upgrade Sprite:UISprite", shop.gameObject).GetComponent<UISprite>();
-		for (int i = 0; i < 6; i++)
-		{
-			Scene.Obj(Model + i, shop.m_gili);
-			Scene.Obj(Model + i, shop.m_anni);
-		}
 
 		Assert.Equal(7, d.launchedDays);
 		Assert.True(l.m_dailyPanel.activeInHierarchy);
