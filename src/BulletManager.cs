@@ -126,6 +126,7 @@ public class BulletManager : MonoBehaviour {
 					ScoreManager.Instance.CheckCombo(false, 0, 0);
 				}
 				StartCoroutine("DestroyBomb");
+				enabled = false;
 			}
 		}
 	}

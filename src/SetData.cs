@@ -129,6 +129,7 @@ public class SetData : MonoBehaviour {
 					SetMaterialData();
 					SetFenceData();
 					m_introduce.text = introduce[1];
+					FenceIndex = 2;
 				}
 				else {
 					NGUITools.SetActive(m_introduce.transform.gameObject, false);
@@ -147,6 +148,7 @@ public class SetData : MonoBehaviour {
 					SetMaterialData();
 					SetFenceData();
 					m_introduce.text = introduce[2];
+					FenceIndex = 3;
 				}
 				else {
 					ShowMaterialLess();

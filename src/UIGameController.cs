@@ -1371,6 +1371,8 @@ public class UIGameController : MonoBehaviour
         m_stone.transform.localScale = new Vector3(1.2f, 1.2f, 1f);
         m_slot1.transform.localScale = new Vector3(1, 1, 1f);
         m_slot2.transform.localScale = new Vector3(1, 1, 1f);
+        m_slot3.transform.localScale = new Vector3(1, 1, 1f);
+        m_slot4.transform.localScale = new Vector3(1, 1, 1f);
     
         if (GameManager.Instance.bulletCounts[(int)GameManager.bulletOption.NULL] <= 0)
         {
@@ -1902,7 +1904,7 @@ public class UIGameController : MonoBehaviour
         m_RevangePanel.transform.FindChild("leftHand").GetComponent<UISlicedSprite>().spriteName = "finger4";
         revangingCount = 5;
         beatCount++;
-        wolfHP -= Random.Range(1, 2);
+        wolfHP -= Random.Range(1f, 2f);
         m_RevangePanel.transform.FindChild("Progress Bar").GetComponent<UISlider>().sliderValue = wolfHP/100;
         
     }
@@ -1913,7 +1915,7 @@ public class UIGameController : MonoBehaviour
         m_RevangePanel.transform.FindChild("rightHand").GetComponent<UISlicedSprite>().spriteName = "finger2";
         revangingCount = 5;
         beatCount++;
-        wolfHP -= Random.Range(1, 2);
+        wolfHP -= Random.Range(1f, 2f);
         m_RevangePanel.transform.FindChild("Progress Bar").GetComponent<UISlider>().sliderValue = wolfHP/100;
     }
 

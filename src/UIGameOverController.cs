@@ -274,7 +274,7 @@ public class UIGameOverController : MonoBehaviour {
 			m_levelSlider.sliderValue = prevPercent * 0.01f;
 			yield return new WaitForSeconds (0.3f);
 
-			if (prevPercent < a_curPercent) {
+			if (prevPercent <= a_curPercent) {
 				for (int i = 0; i < 50; i++) {
 					m_levelPercentCountLabel.text = ((int)(prevPercent + ((curPercent - prevPercent) * i * 0.02f))).ToString () + "%";
 					m_levelSlider.sliderValue = (prevPercent + ((curPercent - prevPercent) * i * 0.02f)) * 0.01f;
@@ -320,7 +320,7 @@ public class UIGameOverController : MonoBehaviour {
 				}
 			}
 
-			if (prevPercent >= a_curPercent) {
+			if (prevPercent > a_curPercent) {
 				for (int i = 0; i < 50; i++) {
 					m_levelPercentCountLabel.text = ((int)(a_curPercent  * i * 0.02f)).ToString () + "%";
 					m_levelSlider.sliderValue = (a_curPercent * i * 0.02f) * 0.01f;

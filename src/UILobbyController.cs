@@ -159,7 +159,8 @@ public class UILobbyController : MonoBehaviour
             }
             else
             {
-                DataManager.Instance.launchedDays = 1;
+                if (!DateTime.Today.ToString("dd-MM-yyyy").Equals(dayToCheck, StringComparison.Ordinal))
+                    DataManager.Instance.launchedDays = 1;
 
                 string now = DateTime.Today.ToString("dd-MM-yyyy"); 
                 DataManager.Instance.lastLaunchDay = now;
@@ -405,6 +406,7 @@ public class UILobbyController : MonoBehaviour
     public void ShowChar()
     {
         m_lobbyScene = ELobbyScene.Char;
+        NGUITools.SetActive(m_oldPanel, false);
         NGUITools.SetActive(m_charPanel, true);
         NGUITools.SetActive(m_weaponPanel, false);
         NGUITools.SetActive(m_skillPanel, false);
@@ -413,6 +415,7 @@ public class UILobbyController : MonoBehaviour
     public void ShowWeapon()
     {
         m_lobbyScene = ELobbyScene.Weapon;
+        NGUITools.SetActive(m_oldPanel, false);
         NGUITools.SetActive(m_charPanel, false);
         NGUITools.SetActive(m_weaponPanel, true);
         NGUITools.SetActive(m_skillPanel, false);
@@ -421,6 +424,7 @@ public class UILobbyController : MonoBehaviour
     public void ShowSkill()
     {
         m_lobbyScene = ELobbyScene.Skill;
+        NGUITools.SetActive(m_oldPanel, false);
         NGUITools.SetActive(m_charPanel, false);
         NGUITools.SetActive(m_weaponPanel, false);
         NGUITools.SetActive(m_skillPanel, true);

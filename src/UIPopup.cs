@@ -42,8 +42,9 @@ public class UIPopup : MonoBehaviour
 
     void OnDestroy()
     {
-        submitButton.onClick = null;
-        if (enableCancel)
+        if (submitButton)
+            submitButton.onClick = null;
+        if (enableCancel && cancelButton)
         {
             cancelButton.onClick = null;
         }

@@ -20,6 +20,8 @@ public class UIRankManager : MonoBehaviour
 
     void OnEnable()
     {
+        foreach (Transform row in m_rankGrid.transform)
+            Destroy(row.gameObject);
         if (UIController.Instance.m_isGuest)
         {
             m_rankList = new RankList[1];

@@ -1043,6 +1043,7 @@ public class UIShopController : MonoBehaviour {
 		if (m_coinLabel != null) {
 			if (m_curCostPrice > (int)DataManager.Instance.myMoney.Value) {
 				m_coinLabel.text = DataManager.Instance.myMoney.Value.ToString();
+				m_coinLabel.color = Color.red;
 			} else {
 				m_coinLabel.text = DataManager.Instance.myMoney.Value.ToString();
 				m_coinLabel.color = Color.yellow;

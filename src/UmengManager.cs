@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class UmengManager : MonoBehaviour {
 	
-	private bool isPause = false;
+	private bool isPause = true;
 	
 	void Awake () {
 		DontDestroyOnLoad(transform.gameObject);
@@ -10,13 +10,13 @@ public class UmengManager : MonoBehaviour {
 		Umeng.Analytics.onResume(Umeng.Analytics.AppKey, Umeng.Analytics.ChannelId);
 	}
 
-	void OnApplicationPause () {
+	void OnApplicationPause (bool pauseStatus) {
+		isPause = pauseStatus;
 		if(isPause) {
 			Umeng.Analytics.onPause();
 		} else {
 			Umeng.Analytics.onResume(Umeng.Analytics.AppKey, Umeng.Analytics.ChannelId);
 		}
-		isPause = !isPause;
 	}
 
 	void OnApplicationQuit() {

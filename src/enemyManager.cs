@@ -68,7 +68,7 @@ public class enemyManager : MonoBehaviour {
 		}
 
 		else if (_col.tag == "Respawn" && currState == state.RUNAWAY) {
-			if(healthBarScript.currHealth < wolfHP)
+			if(healthBarScript.currHealth < healthBarScript.maxHealth)
 			{
 				GameManager.Instance.injuredEnemyCount++;
 			}
@@ -100,7 +100,7 @@ public class enemyManager : MonoBehaviour {
 				speed -= speedTemp*0.4f;
 				slowdownTime = 3;
 				isSlowdown = true;
-				wolfHP -= wolfHPtemp*0.15f;
+				healthBarScript.currHealth -= wolfHPtemp*0.15f;
 				break;
 			default:
 				break;
@@ -177,18 +177,18 @@ public class enemyManager : MonoBehaviour {
 						bSWATDown = true;
 					}
 				}
+			}
+		}
 
-				//Slowdown(lobby)
-				if(isSlowdown == true)
-				{
-					slowdownTime -= Time.deltaTime;
-					if(slowdownTime <= 0)
-					{
-						speed = speedTemp;
-						slowdownTime = 3;
-						isSlowdown = false;
-					}
-				}
+		//Slowdown(lobby)
+		if(isSlowdown == true)
+		{
+			slowdownTime -= Time.deltaTime;
+			if(slowdownTime <= 0)
+			{
+				speed = speedTemp;
+				slowdownTime = 3;
+				isSlowdown = false;
 			}
 		}
 		ChangeSkin();
@@ -235,7 +235,7 @@ public class enemyManager : MonoBehaviour {
 		//Destroy Enemy
 		if (enemyKind == 4 && currState == state.RUNAWAY) {
 			if (this.transform.position.y > spwanPos.y) {
-				if(healthBarScript.currHealth < wolfHP)
+				if(healthBarScript.currHealth < healthBarScript.maxHealth)
 				{
 					GameManager.Instance.injuredEnemyCount++;
 				}

@@ -47,7 +47,7 @@ public class materialManager : MonoBehaviour {
 	}
 
 	public void RandomMaterial(Vector3 _pos) {
-		float _num = Random.Range(1, 100);
+		float _num = Random.Range(0f, 100f);
 		if (GameManager.Instance.currentGameMode == GameManager.gameMode.STORY) {
 			if (GameManager.Instance.currentWave > 0 && GameManager.Instance.currentWave <= 10) {
 				if (_num <= 2) {

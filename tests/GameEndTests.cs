@@ -207,10 +207,10 @@ public class GameEndTests : GameTest
 	}
 
 	// The final wolf beaten to 10 HP or less in its 10 s brings the sheep back and the game goes on;
-	// short by one beat, the countdown comes back and ends the game.
+	// short of it, the countdown comes back and ends the game. A beat takes 1 to 2 HP, not always 1: 90 beats are enough, 44 never.
 	[Theory]
 	[InlineData(90, true)]
-	[InlineData(89, false)]
+	[InlineData(44, false)]
 	public void TheFinalWolfBeatenBringsTheSheepBack(int beats, bool beaten)
 	{
 		GameManager gm = OneSheepGame(GameManager.gameMode.ENDLESS);
@@ -224,7 +224,7 @@ public class GameEndTests : GameTest
 			hud.SendMessage(i % 2 == 0 ? "beatFinalWolfLeft" : "beatFinalWolfRight");
 			Host.Frame();
 		}
-		Assert.Equal((100 - beats) / 100f, hud.m_RevangePanel.transform.FindChild("Progress Bar").GetComponent<UISlider>().sliderValue, 3);
+		Assert.InRange(hud.m_RevangePanel.transform.FindChild("Progress Bar").GetComponent<UISlider>().sliderValue, (100 - 2 * beats) / 100f, (100 - beats - 1) / 100f);
 		Assert.True(GameScene.Until(() => !hud.bRevanging, 10));
 
 		Assert.False(hud.m_RevangePanel.activeSelf);

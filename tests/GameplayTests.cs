@@ -183,6 +183,27 @@ public class GameplayTests : GameTest
 		NoErrors();
 	}
 
+	// A bomb that hits nothing ends the combo once: a hit during its 0.1 s before it goes keeps the new combo.
+	[Fact]
+	public void AMissedBombEndsTheComboOnce()
+	{
+		GameManager gm = NewGame();
+		ScoreManager score = ScoreManager.Instance;
+		score.CheckCombo(true, 0, 50);
+		gm.currBulletOption = GameManager.bulletOption.BOMB;
+		gm.bulletCounts[(int)GameManager.bulletOption.BOMB] = 1;
+		GameScene.Tap(new Vector3(8, 0, 8));
+		BulletManager bomb = Find<BulletManager>();
+		Assert.True(GameScene.Until(() => bomb.bBang, 5));
+		Host.Frame();
+		Assert.Equal(0, score.GetComboCount());
+
+		score.CheckCombo(true, 0, 50);
+		Assert.True(GameScene.Until(() => Find<BulletManager>() == null, 1));
+		Assert.Equal(1, score.GetComboCount());
+		NoErrors();
+	}
+
 	[Fact]
 	public void EndlessWavesComeEvery30SecondsWithFoxSkillAmmoAndNight()
 	{

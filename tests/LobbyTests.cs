@@ -77,14 +77,13 @@ public class LobbyTests : GameTest
 	}
 
 	// The streak: the day after the last launch goes on (7 wraps to 1), a gap or a first launch is
-	// day 1; the panel shows only while today's reward is not taken (a second launch today: as it is,
-	// the streak restarts).
+	// day 1; the panel shows only while today's reward is not taken (a second launch today keeps the day).
 	[Theory]
 	[InlineData(2, 1, 3, true)]
 	[InlineData(7, 1, 1, true)]
 	[InlineData(4, 2, 1, true)]
 	[InlineData(0, -1, 1, true)]
-	[InlineData(3, 0, 1, false)]
+	[InlineData(3, 0, 3, false)]
 	public void DailyStreakAcrossDays(int days, int lastLaunchAgo, int expectedDay, bool offered)
 	{
 		d.launchedDays = days;

@@ -81,6 +81,21 @@ public class RankTests : GameTest
 		NoErrors();
 	}
 
+	// The list shown again (another tab and back) holds each row once.
+	[Fact]
+	public void RowsShownAgainAreNotRepeated()
+	{
+		Parts.Lobby();
+		UILobbyController.Instance.m_isFriendRankList = true;
+		UIRankManager ranks = Ranks(Row("me", "1500", 1, "Y"), Row("a", "999", 2));
+		ranks.gameObject.SetActive(false);
+		ranks.gameObject.SetActive(true);
+		Host.Frame();
+		Assert.Equal(2, ranks.m_rankGrid.transform.childCount);
+		Assert.Equal("999", Shown(ranks, 1).m_scoreLabel.text);
+		NoErrors();
+	}
+
 	// The whole list shows the own row first and the top 25 after it; the friend list shows every friend.
 	[Theory]
 	[InlineData(false, 26)]

@@ -201,7 +201,8 @@ public class StageTests : GameTest
 		return set;
 	}
 
-	// Job 13: fence 1 built from wood and nails; fence 2 short of materials shows the lack panel and what it needs.
+	// Job 13: fence 1 built from wood and nails; the next press asks for fence 2, short of materials: the lack panel
+	// shows what it needs.
 	[Fact]
 	public void FenceIsBuiltFromMaterialsOrTheLackPanelShowsTheRequirements()
 	{
@@ -218,7 +219,7 @@ public class StageTests : GameTest
 		Assert.True(set.marks[0].transform.FindChild("unlocked").gameObject.activeSelf);
 		Assert.False(set.marks[1].transform.FindChild("lock").gameObject.activeSelf);
 
-		set.SendMessage("Introduce", set.marks[1]);
+		Assert.StartsWith("通过[fffc00]铁皮栅栏", set.m_introduce.text);
 		set.SendMessage("Identify");
 		Host.Frame();
 		Assert.Equal(1, Data.Fence);
@@ -283,10 +284,34 @@ public class StageTests : GameTest
 		enemy.enabled = false;
 		enemy.speed = 10f;
 		enemy.wolfHP = 100f;
+		enemy.healthBarScript = Scene.Obj("bar").AddComponent<HealthBarManager>();
+		enemy.healthBarScript.enemyObj = wolf;
+		enemy.healthBarScript.currHealth = 100f;
 		wolf.rigidbody.velocity = new Vector3(0, 0, 2);
 		Host.Seconds(1f);
 		Assert.Equal(speed, enemy.speed, 3);
-		Assert.Equal(hp, enemy.wolfHP, 3);
+		Assert.Equal(hp, enemy.healthBarScript.currHealth, 3);
+		NoErrors();
+	}
+
+	// In play a wolf slowed by a fence gets its speed back 3 s later.
+	[Fact]
+	public void FenceSlowdownEndsAfterThreeSeconds()
+	{
+		Data.Fence = 2;
+		GameScene.Build();
+		GameScene.StartGame(GameManager.gameMode.ENDLESS);
+		GameObject barrier = Scene.Obj("fence:BoxCollider");
+		barrier.tag = "fence";
+		barrier.collider.isTrigger = true;
+		barrier.transform.position = new Vector3(0, 0, 8);
+		enemyManager wolf = null;
+		GameScene.Until(() => (wolf = UnityEngine.Object.FindObjectOfType(typeof(enemyManager)) as enemyManager) != null, 10);
+
+		Assert.True(GameScene.Until(() => wolf.speed < 2f, 5));
+		Assert.Equal(1.2f, wolf.speed, 3);
+		Host.Seconds(3.1f);
+		Assert.Equal(2f, wolf.speed, 3);
 		NoErrors();
 	}
 

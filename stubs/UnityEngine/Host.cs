@@ -287,6 +287,12 @@ namespace UnityEngine
 		{
 			return max <= min ? min : rng.Next(min, max);
 		}
+
+		// max included.
+		public static float Range(float min, float max)
+		{
+			return min + (float)rng.NextDouble() * (max - min);
+		}
 	}
 
 	public class UnityException : Exception
