@@ -288,7 +288,7 @@ namespace UnityEngine
 			return max <= min ? min : rng.Next(min, max);
 		}
 
-		// max included.
+		// A float from min up to max.
 		public static float Range(float min, float max)
 		{
 			return min + (float)rng.NextDouble() * (max - min);
