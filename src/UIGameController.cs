@@ -140,7 +140,7 @@ public class UIGameController : MonoBehaviour
             GetCoinPanel.transform.localPosition = new Vector3(260, 143, 0);
         }
 
-        if (GameManager.moneySystem == 0)
+        if (GameManager.moneySystem == (int)MoneySystem.Australility)
         {
             NGUITools.SetActive(m_currency, true);
 
@@ -191,8 +191,7 @@ public class UIGameController : MonoBehaviour
         
     
         //显示钻石 
-        UILabel moneylebel =  m_currency.transform.FindChild("countLabel").GetComponent<UILabel>();
-        moneylebel.text = DataManager.Instance.myMoney.Value.ToString();
+        m_currency.transform.FindChild("countLabel").GetComponent<UILabel>().text = DataManager.Instance.myMoney.Value.ToString();
 
         // 显示分数
         int score = ScoreManager.Instance.GetGameScore();
@@ -237,33 +236,33 @@ public class UIGameController : MonoBehaviour
 #region 任务
         if(GameManager.Instance.currentGameMode == GameManager.gameMode.STAGE){
 	        NGUITools.SetActive(m_quest1Label, true);
-	        string t = getQuestStateText(0);
+	        string quest1Text = getQuestStateText(0);
 	        if (GameManager.Instance.currentQuestOneStatus == GameManager.gameQuestStatus.FAILED)
 	        {
-	            t = "[ff0000]" + t + "[-]";
+	            quest1Text = "[ff0000]" + quest1Text + "[-]";
 	        }
 	        else if (GameManager.Instance.currentQuestOneStatus == GameManager.gameQuestStatus.FINISHED)
 	        {
-	            t = "[00ff00]" + t + "[-]";
+	            quest1Text = "[00ff00]" + quest1Text + "[-]";
 	        }
 	        
-	        m_quest1Label.GetComponent<UILabel>().text = t;
+	        m_quest1Label.GetComponent<UILabel>().text = quest1Text;
 	        
 
 	        if (GameManager.Instance.questCountOfStage(GameManager.Instance.currentStage) == 2)
 	        {
 	            NGUITools.SetActive(m_quest2Label,true);
-	            string t1 = getQuestStateText(1);
+	            string quest2Text = getQuestStateText(1);
 	            if (GameManager.Instance.currentQuestTwoStatus == GameManager.gameQuestStatus.FAILED)
 	            {
-	                t1 = "[ff0000]" + t1 + "[-]";
+	                quest2Text = "[ff0000]" + quest2Text + "[-]";
 	            }
 	            else if (GameManager.Instance.currentQuestTwoStatus == GameManager.gameQuestStatus.FINISHED)
 	            {
-	                t1 = "[00ff00]" + t1 + "[-]";
+	                quest2Text = "[00ff00]" + quest2Text + "[-]";
 	            }
 	            
-	            m_quest2Label.GetComponent<UILabel>().text = t1;
+	            m_quest2Label.GetComponent<UILabel>().text = quest2Text;
 	            
 	        }
 	        else
@@ -295,7 +294,7 @@ public class UIGameController : MonoBehaviour
 #region 血量 剑  弹药
         // 显示血量
         
-        m_baseStoneSlider.sliderValue = (float)GameManager.Instance.clipCounts / (float)DataManager.Instance.clipSize;
+        m_baseStoneSlider.sliderValue = (float)GameManager.Instance.clipCounts / DataManager.Instance.clipSize;
 
         int clipLevel = DataManager.Instance.clipLevel;
         // 显示 剑 的main button
@@ -464,16 +463,14 @@ public class UIGameController : MonoBehaviour
             if (GameManager.Instance.multiSkillStatus == GameManager.gameSkillStatus.OPEN)
             {
                 NGUITools.SetActive(m_slot1, true);
-                float n1;
-                float tt1 = (float)TimerScript.Instance.countDownSecondsMax[0] - (float)TimerScript.Instance.countDownSeconds[0];
-                n1 = tt1 / TimerScript.Instance.countDownSecondsMax[0];
-                m_slot1.transform.FindChild("Cover").GetComponent<UIFilledSprite>().fillAmount = n1;
+                float elapsed = (float)TimerScript.Instance.countDownSecondsMax[0] - TimerScript.Instance.countDownSeconds[0];
+                m_slot1.transform.FindChild("Cover").GetComponent<UIFilledSprite>().fillAmount = elapsed / TimerScript.Instance.countDownSecondsMax[0];
             }
             else
             {
                 // 根据解锁状态 
-                int killed = DataManager.Instance.GetUnlockSkills(0);
-                if (killed == 0)
+                int skillLevel = DataManager.Instance.GetUnlockSkills(0);
+                if (skillLevel == 0)
                 {
                     NGUITools.SetActive(m_slot1, false);
                 }
@@ -481,10 +478,8 @@ public class UIGameController : MonoBehaviour
                 {
                     NGUITools.SetActive(m_slot1, true);
                     // skill 剩余时间
-                    float n1;
-                    float tt1 = (float)TimerScript.Instance.countDownSecondsMax[0] - (float)TimerScript.Instance.countDownSeconds[0];
-                    n1 = tt1 / TimerScript.Instance.countDownSecondsMax[0];
-                    m_slot1.transform.FindChild("Cover").GetComponent<UIFilledSprite>().fillAmount = n1;
+                    float elapsed = (float)TimerScript.Instance.countDownSecondsMax[0] - TimerScript.Instance.countDownSeconds[0];
+                    m_slot1.transform.FindChild("Cover").GetComponent<UIFilledSprite>().fillAmount = elapsed / TimerScript.Instance.countDownSecondsMax[0];
                 }
 
             }
@@ -501,26 +496,22 @@ public class UIGameController : MonoBehaviour
                 NGUITools.SetActive(m_slot2, true);
 
                 // skill 剩余时间
-                float n2;
-                float tt2 = (float)TimerScript.Instance.countDownSecondsMax[1] - (float)TimerScript.Instance.countDownSeconds[1];
-                n2 = tt2 / TimerScript.Instance.countDownSecondsMax[1];
-                m_slot2.transform.FindChild("Cover").GetComponent<UIFilledSprite>().fillAmount = n2;
+                float elapsed = (float)TimerScript.Instance.countDownSecondsMax[1] - TimerScript.Instance.countDownSeconds[1];
+                m_slot2.transform.FindChild("Cover").GetComponent<UIFilledSprite>().fillAmount = elapsed / TimerScript.Instance.countDownSecondsMax[1];
             }
                 
             else
             {
-                int killed = DataManager.Instance.GetUnlockSkills(1);
-                if (killed == 0)
+                int skillLevel = DataManager.Instance.GetUnlockSkills(1);
+                if (skillLevel == 0)
                 {
                     NGUITools.SetActive(m_slot2, false);
                 }
                 else
                 {
                     NGUITools.SetActive(m_slot2, true);
-                    float n2;
-                    float tt2 = (float)TimerScript.Instance.countDownSecondsMax[1] - (float)TimerScript.Instance.countDownSeconds[1];
-                    n2 = tt2 / TimerScript.Instance.countDownSecondsMax[1];
-                    m_slot2.transform.FindChild("Cover").GetComponent<UIFilledSprite>().fillAmount = n2;
+                    float elapsed = (float)TimerScript.Instance.countDownSecondsMax[1] - TimerScript.Instance.countDownSeconds[1];
+                    m_slot2.transform.FindChild("Cover").GetComponent<UIFilledSprite>().fillAmount = elapsed / TimerScript.Instance.countDownSecondsMax[1];
                 }
 
             }
@@ -536,25 +527,21 @@ public class UIGameController : MonoBehaviour
             {
                 NGUITools.SetActive(m_slot3, true);
                 // skill 剩余时间
-                float n3;
-                float tt3 = (float)TimerScript.Instance.countDownSecondsMax[2] - (float)TimerScript.Instance.countDownSeconds[2];
-                n3 = tt3 / TimerScript.Instance.countDownSecondsMax[2];
-                m_slot3.transform.FindChild("Cover").GetComponent<UIFilledSprite>().fillAmount = n3;
+                float elapsed = (float)TimerScript.Instance.countDownSecondsMax[2] - TimerScript.Instance.countDownSeconds[2];
+                m_slot3.transform.FindChild("Cover").GetComponent<UIFilledSprite>().fillAmount = elapsed / TimerScript.Instance.countDownSecondsMax[2];
             }
             else
             {
-                int killed = DataManager.Instance.GetUnlockSkills(2);
-                if (killed == 0)
+                int skillLevel = DataManager.Instance.GetUnlockSkills(2);
+                if (skillLevel == 0)
                 {
                     NGUITools.SetActive(m_slot3, false);
                 }
                 else
                 {
                     NGUITools.SetActive(m_slot3, true);
-                    float n3;
-                    float tt3 = (float)TimerScript.Instance.countDownSecondsMax[2] - (float)TimerScript.Instance.countDownSeconds[2];
-                    n3 = tt3 / TimerScript.Instance.countDownSecondsMax[2];
-                    m_slot3.transform.FindChild("Cover").GetComponent<UIFilledSprite>().fillAmount = n3;
+                    float elapsed = (float)TimerScript.Instance.countDownSecondsMax[2] - TimerScript.Instance.countDownSeconds[2];
+                    m_slot3.transform.FindChild("Cover").GetComponent<UIFilledSprite>().fillAmount = elapsed / TimerScript.Instance.countDownSecondsMax[2];
                 }
 
             }
@@ -569,25 +556,21 @@ public class UIGameController : MonoBehaviour
             if (GameManager.Instance.bombSkillStatus == GameManager.gameSkillStatus.OPEN)
             {
                 NGUITools.SetActive(m_slot4, true);
-                float n4;
-                float tt4 = (float)TimerScript.Instance.countDownSecondsMax[3] - (float)TimerScript.Instance.countDownSeconds[3];
-                n4 = tt4 / TimerScript.Instance.countDownSecondsMax[3];
-                m_slot4.transform.FindChild("Cover").GetComponent<UIFilledSprite>().fillAmount = n4;
+                float elapsed = (float)TimerScript.Instance.countDownSecondsMax[3] - TimerScript.Instance.countDownSeconds[3];
+                m_slot4.transform.FindChild("Cover").GetComponent<UIFilledSprite>().fillAmount = elapsed / TimerScript.Instance.countDownSecondsMax[3];
             }
             else
             {
-                int killed = DataManager.Instance.GetUnlockSkills(3);
-                if (killed == 0)
+                int skillLevel = DataManager.Instance.GetUnlockSkills(3);
+                if (skillLevel == 0)
                 {
                     NGUITools.SetActive(m_slot4, false);
                 }
                 else
                 {
                     NGUITools.SetActive(m_slot4, true);
-                    float n4;
-                    float tt4 = (float)TimerScript.Instance.countDownSecondsMax[3] - (float)TimerScript.Instance.countDownSeconds[3];
-                    n4 = tt4 / TimerScript.Instance.countDownSecondsMax[3];
-                    m_slot4.transform.FindChild("Cover").GetComponent<UIFilledSprite>().fillAmount = n4;
+                    float elapsed = (float)TimerScript.Instance.countDownSecondsMax[3] - TimerScript.Instance.countDownSeconds[3];
+                    m_slot4.transform.FindChild("Cover").GetComponent<UIFilledSprite>().fillAmount = elapsed / TimerScript.Instance.countDownSecondsMax[3];
                 }
 
             }
@@ -640,135 +623,135 @@ public class UIGameController : MonoBehaviour
             return;
         if (DataManager.Instance.AchievementRescue1000==0 && DataManager.Instance.rescueTotal>=1000)
         {
-            gameAchievements tt = gameAchievements.achRescue1000;
-            showAchievement(tt);
-            getAchGain(tt);
+            gameAchievements achievement = gameAchievements.achRescue1000;
+            showAchievement(achievement);
+            getAchGain(achievement);
             DataManager.Instance.AchievementRescue1000 = 1;
         }
         else if (DataManager.Instance.AchievementRescue5000 == 0 && DataManager.Instance.rescueTotal >= 5000)
         {
-            gameAchievements tt = gameAchievements.achRescue5000;
-            showAchievement(tt);
-            getAchGain(tt);
+            gameAchievements achievement = gameAchievements.achRescue5000;
+            showAchievement(achievement);
+            getAchGain(achievement);
             DataManager.Instance.AchievementRescue5000 = 1;
         }
         else if (DataManager.Instance.AchievementKillWolf2000 == 0 && DataManager.Instance.killWolfTotal >= 2000)
         {
-            gameAchievements tt = gameAchievements.achKillWolf2000;
-            showAchievement(tt);
-            getAchGain(tt);
+            gameAchievements achievement = gameAchievements.achKillWolf2000;
+            showAchievement(achievement);
+            getAchGain(achievement);
             DataManager.Instance.AchievementKillWolf2000 = 1;
         }
         else if (DataManager.Instance.AchievementKillWolf10000 == 0 && DataManager.Instance.killWolfTotal >= 10000)
         {
-            gameAchievements tt = gameAchievements.achKillWolf10000;
-            showAchievement(tt);
-            getAchGain(tt);
+            gameAchievements achievement = gameAchievements.achKillWolf10000;
+            showAchievement(achievement);
+            getAchGain(achievement);
             DataManager.Instance.AchievementKillWolf10000 = 1;
         }
         else if (DataManager.Instance.AchievementKillWolfSingle200 == 0 && GameManager.Instance.p_hitWolfNum.Value >= 200)
         {
-            gameAchievements tt = gameAchievements.achKillWolfSingle200;
-            showAchievement(tt);
-            getAchGain(tt);
+            gameAchievements achievement = gameAchievements.achKillWolfSingle200;
+            showAchievement(achievement);
+            getAchGain(achievement);
             DataManager.Instance.AchievementKillWolfSingle200 = 1;
         }
         else if (DataManager.Instance.AchievementKillWolfSingle500 == 0 && GameManager.Instance.p_hitWolfNum.Value >= 500)
         {
-            gameAchievements tt = gameAchievements.achKillWolfSingle500;
-            showAchievement(tt);
-            getAchGain(tt);
+            gameAchievements achievement = gameAchievements.achKillWolfSingle500;
+            showAchievement(achievement);
+            getAchGain(achievement);
             DataManager.Instance.AchievementKillWolfSingle500 = 1;
         }
         else if (DataManager.Instance.AchievementKillWolfSingle800 == 0 && GameManager.Instance.p_hitWolfNum.Value >= 800)
         {
-            gameAchievements tt = gameAchievements.achKillWolfSingle800;
-            showAchievement(tt);
-            getAchGain(tt);
+            gameAchievements achievement = gameAchievements.achKillWolfSingle800;
+            showAchievement(achievement);
+            getAchGain(achievement);
             DataManager.Instance.AchievementKillWolfSingle800 = 1;
         }
         else if (DataManager.Instance.AchievementRescueSingle50 == 0 && GameManager.Instance.p_saveSheep.Value >= 50)
         {
-            gameAchievements tt = gameAchievements.achRescueSingle50;
-            showAchievement(tt);
-            getAchGain(tt);
+            gameAchievements achievement = gameAchievements.achRescueSingle50;
+            showAchievement(achievement);
+            getAchGain(achievement);
             DataManager.Instance.AchievementRescueSingle50 = 1;
         }
         else if (DataManager.Instance.AchievementRescueSingle100 == 0 && GameManager.Instance.p_saveSheep.Value >= 100)
         {
-            gameAchievements tt = gameAchievements.achRescueSingle100;
-            showAchievement(tt);
-            getAchGain(tt);
+            gameAchievements achievement = gameAchievements.achRescueSingle100;
+            showAchievement(achievement);
+            getAchGain(achievement);
             DataManager.Instance.AchievementRescueSingle100 = 1;
         }
         else if (DataManager.Instance.AchievementRescueSingle200 == 0 && GameManager.Instance.p_saveSheep.Value >= 200)
         {
-            gameAchievements tt = gameAchievements.achRescueSingle200;
-            showAchievement(tt);
-            getAchGain(tt);
+            gameAchievements achievement = gameAchievements.achRescueSingle200;
+            showAchievement(achievement);
+            getAchGain(achievement);
             DataManager.Instance.AchievementRescueSingle200 = 1;
         }
         else if (DataManager.Instance.AchievementKillFox100 == 0 && DataManager.Instance.killFoxTotal >= 100)
         {
-            gameAchievements tt = gameAchievements.achKillFox100;
-            showAchievement(tt);
-            getAchGain(tt);
+            gameAchievements achievement = gameAchievements.achKillFox100;
+            showAchievement(achievement);
+            getAchGain(achievement);
             DataManager.Instance.AchievementKillFox100 = 1;
         }
         else if (DataManager.Instance.AchievementDogAttack100 == 0 && DataManager.Instance.dogSpecialTotal >= 100)
         {
-            gameAchievements tt = gameAchievements.achDogKill100;
-            showAchievement(tt);
-            getAchGain(tt);
+            gameAchievements achievement = gameAchievements.achDogKill100;
+            showAchievement(achievement);
+            getAchGain(achievement);
             DataManager.Instance.AchievementDogAttack100 = 1;
         }
         else if (DataManager.Instance.AchievementClearArea1 == 0 && DataManager.Instance.GetUnlockStagesState(9)>-1)
         {
-            gameAchievements tt = gameAchievements.achClearArea1;
-            showAchievement(tt);
-            getAchGain(tt);
+            gameAchievements achievement = gameAchievements.achClearArea1;
+            showAchievement(achievement);
+            getAchGain(achievement);
             DataManager.Instance.AchievementClearArea1 = 1;
         }
         else if (DataManager.Instance.AchievementClearArea2 == 0 && DataManager.Instance.GetUnlockStagesState(19) > -1)
         {
-            gameAchievements tt = gameAchievements.achClearArea2;
-            showAchievement(tt);
-            getAchGain(tt);
+            gameAchievements achievement = gameAchievements.achClearArea2;
+            showAchievement(achievement);
+            getAchGain(achievement);
             DataManager.Instance.AchievementClearArea2 = 1;
         }
         else if (DataManager.Instance.AchievementClearArea3 == 0 && DataManager.Instance.GetUnlockStagesState(29) > -1)
         {
-            gameAchievements tt = gameAchievements.achClearArea3;
-            showAchievement(tt);
-            getAchGain(tt);
+            gameAchievements achievement = gameAchievements.achClearArea3;
+            showAchievement(achievement);
+            getAchGain(achievement);
             DataManager.Instance.AchievementClearArea3 = 1;
         }
         else if (DataManager.Instance.AchievementBuyAnnie == 0 && DataManager.Instance.m_isAnnieGained.Value == 1)
         {
-            gameAchievements tt = gameAchievements.achBuyAnnie;
-            showAchievement(tt);
-            getAchGain(tt);
+            gameAchievements achievement = gameAchievements.achBuyAnnie;
+            showAchievement(achievement);
+            getAchGain(achievement);
             DataManager.Instance.AchievementBuyAnnie = 1;
         }
         else if (DataManager.Instance.AchievementFence1 == 0 && DataManager.Instance.Fence == 1)
         {
-            gameAchievements tt = gameAchievements.achFence1;
-            showAchievement(tt);
-            getAchGain(tt);
+            gameAchievements achievement = gameAchievements.achFence1;
+            showAchievement(achievement);
+            getAchGain(achievement);
             DataManager.Instance.AchievementFence1 = 1;
         }
         else if (DataManager.Instance.AchievementFence2 == 0 && DataManager.Instance.Fence == 2)
         {
-            gameAchievements tt = gameAchievements.achFence2;
-            showAchievement(tt);
-            getAchGain(tt);
+            gameAchievements achievement = gameAchievements.achFence2;
+            showAchievement(achievement);
+            getAchGain(achievement);
             DataManager.Instance.AchievementFence2 = 1;
         }
         else if (DataManager.Instance.AchievementFence3 == 0 && DataManager.Instance.Fence == 3)
         {
-            gameAchievements tt = gameAchievements.achFence3;
-            showAchievement(tt);
-            getAchGain(tt);
+            gameAchievements achievement = gameAchievements.achFence3;
+            showAchievement(achievement);
+            getAchGain(achievement);
             DataManager.Instance.AchievementFence3 = 1;
         }
     }
@@ -959,9 +942,9 @@ public class UIGameController : MonoBehaviour
         }
     }
 
-    public void OnApplicationPause(bool boolean)
+    public void OnApplicationPause(bool pauseStatus)
     {
-        if (boolean)
+        if (pauseStatus)
         {
             Pause();
         }
@@ -1051,11 +1034,11 @@ public class UIGameController : MonoBehaviour
             m_slot3.transform.FindChild("Choose").GetComponent<UISlicedSprite>().spriteName = m_bulletSpriteNames[(int)m_slot3SpriteName];
             m_slot4.transform.FindChild("Choose").GetComponent<UISlicedSprite>().spriteName = m_bulletSpriteNames[(int)m_slot4SpriteName];
 
-            m_stone.transform.FindChild("Choose").transform.localScale = m_bulletSpriteScale[(int)m_stoneSpriteName];
-            m_slot1.transform.FindChild("Choose").transform.localScale = m_bulletSpriteScale[(int)m_slot1SpriteName];
-            m_slot2.transform.FindChild("Choose").transform.localScale = m_bulletSpriteScale[(int)m_slot2SpriteName];
-            m_slot3.transform.FindChild("Choose").transform.localScale = m_bulletSpriteScale[(int)m_slot3SpriteName];
-            m_slot4.transform.FindChild("Choose").transform.localScale = m_bulletSpriteScale[(int)m_slot4SpriteName];
+            m_stone.transform.FindChild("Choose").localScale = m_bulletSpriteScale[(int)m_stoneSpriteName];
+            m_slot1.transform.FindChild("Choose").localScale = m_bulletSpriteScale[(int)m_slot1SpriteName];
+            m_slot2.transform.FindChild("Choose").localScale = m_bulletSpriteScale[(int)m_slot2SpriteName];
+            m_slot3.transform.FindChild("Choose").localScale = m_bulletSpriteScale[(int)m_slot3SpriteName];
+            m_slot4.transform.FindChild("Choose").localScale = m_bulletSpriteScale[(int)m_slot4SpriteName];
 
             m_stone.transform.localScale = new Vector3(1.2f, 1.2f, 1f); // 1.2
             m_slot1.transform.localScale = new Vector3(1, 1, 1f);
@@ -1140,7 +1123,7 @@ public class UIGameController : MonoBehaviour
             m_buyPanel.transform.FindChild("countLabel").GetComponent<UILabel>().text = addCounts.ToString();
             NGUITools.SetActive(m_buyPanel, true);
             buyPanelOn = true;
-            if (GameManager.moneySystem == 0)
+            if (GameManager.moneySystem == (int)MoneySystem.Australility)
             {
                 m_buyPanel.transform.FindChild("Price Label").GetComponent<UILabel>().text = string.Empty + DataManager.Instance.inGameBulletPrice[0];
                 m_buyPanel.transform.FindChild("CoinSprite").GetComponent<UISprite>().spriteName = "diamond";
@@ -1204,7 +1187,7 @@ public class UIGameController : MonoBehaviour
             m_buyPanel.transform.FindChild("countLabel").GetComponent<UILabel>().text = addCounts.ToString();
             NGUITools.SetActive(m_buyPanel, true);
             buyPanelOn = true;
-            if (GameManager.moneySystem == 0)
+            if (GameManager.moneySystem == (int)MoneySystem.Australility)
             {
                 m_buyPanel.transform.FindChild("Price Label").GetComponent<UILabel>().text = string.Empty + DataManager.Instance.inGameBulletPrice[1];
                 m_buyPanel.transform.FindChild("CoinSprite").GetComponent<UISprite>().spriteName = "diamond";
@@ -1257,7 +1240,7 @@ public class UIGameController : MonoBehaviour
             m_buyPanel.transform.FindChild("countLabel").GetComponent<UILabel>().text = addCounts.ToString();
             NGUITools.SetActive(m_buyPanel, true);
             buyPanelOn = true;
-            if (GameManager.moneySystem == 0)
+            if (GameManager.moneySystem == (int)MoneySystem.Australility)
             {
                 m_buyPanel.transform.FindChild("Price Label").GetComponent<UILabel>().text = string.Empty + DataManager.Instance.inGameBulletPrice[2];
                 m_buyPanel.transform.FindChild("CoinSprite").GetComponent<UISprite>().spriteName = "diamond";
@@ -1323,7 +1306,7 @@ public class UIGameController : MonoBehaviour
             m_buyPanel.transform.FindChild("countLabel").GetComponent<UILabel>().text = addCounts.ToString();
             NGUITools.SetActive(m_buyPanel, true);
             buyPanelOn = true;
-            if (GameManager.moneySystem == 0)
+            if (GameManager.moneySystem == (int)MoneySystem.Australility)
             {
                 m_buyPanel.transform.FindChild("Price Label").GetComponent<UILabel>().text = string.Empty + DataManager.Instance.inGameBulletPrice[3];
                 m_buyPanel.transform.FindChild("CoinSprite").GetComponent<UISprite>().spriteName = "diamond";
@@ -1411,7 +1394,7 @@ public class UIGameController : MonoBehaviour
             Pause();
             NGUITools.SetActive(m_buyFoxPanel, true);
             buyPanelOn = true;
-            if (GameManager.moneySystem == 0)
+            if (GameManager.moneySystem == (int)MoneySystem.Australility)
             {
                 m_buyFoxPanel.transform.FindChild("Price Label").GetComponent<UILabel>().text = string.Empty + DataManager.Instance.foxPrice;
                 m_buyFoxPanel.transform.FindChild("CoinSprite").GetComponent<UISprite>().spriteName = "diamond";
@@ -1496,7 +1479,7 @@ public class UIGameController : MonoBehaviour
 
         StartCoroutine(MainSoundPlay());
         transform.parent.FindChild("Panel Pause").gameObject.SetActive(false);
-        transform.gameObject.SetActive(false);
+        gameObject.SetActive(false);
         if (GameManager.Instance.currentGameMode == GameManager.gameMode.STAGE)
         {
             UIController.Instance.backFlag = 1;
@@ -1622,7 +1605,7 @@ public class UIGameController : MonoBehaviour
     {
         NGUITools.SetActive(m_buyPanel, false);
         bShowBuyPanel = false;
-        if (GameManager.moneySystem == 0)
+        if (GameManager.moneySystem == (int)MoneySystem.Australility)
         {
             if (m_buyOption == 1)
             {
@@ -1660,7 +1643,7 @@ public class UIGameController : MonoBehaviour
     void inGameBuyFox()
     {
         buyPanelOn = true;
-        if (GameManager.moneySystem == 0)
+        if (GameManager.moneySystem == (int)MoneySystem.Australility)
         {
             NGUITools.SetActive(m_buyFoxPanel, false);
             NativeExtention.Instance.InAppPurchase(NativeExtention.EInAppPurchseID.InAppCallFoxInGame);
@@ -1699,7 +1682,7 @@ public class UIGameController : MonoBehaviour
         {
             NGUITools.SetActive(m_buySpecialPanel, true);
             GameManager.Instance.currState = GameManager.gameState.PAUSE;
-            if (GameManager.moneySystem == 0)
+            if (GameManager.moneySystem == (int)MoneySystem.Australility)
             {
                 m_buySpecialPanel.transform.FindChild("Price Label").GetComponent<UILabel>().text = string.Empty + (DataManager.Instance.GetCoinPrice(1, 2) / 10.0f).ToString();
                 m_buySpecialPanel.transform.FindChild("CoinSprite").GetComponent<UISprite>().spriteName = "diamond";
@@ -1714,11 +1697,11 @@ public class UIGameController : MonoBehaviour
 
     void inGameBuySpecial()
     {
-        if (GameManager.moneySystem == 0)
+        if (GameManager.moneySystem == (int)MoneySystem.Australility)
         {
             NGUITools.SetActive(m_buySpecialPanel, false);
             bShowBuyPanel = false;
-            DataManager.Instance.purchaseWay = 1;
+            DataManager.Instance.purchaseWay = (int)PurchaseWay.ByMoney;
             NativeExtention.Instance.InAppPurchase(NativeExtention.EInAppPurchseID.InAppPurchaseC03);
         }
         else
@@ -1802,22 +1785,22 @@ public class UIGameController : MonoBehaviour
     public void showTalk()
     {
         m_talk.SetActive(true);
-        int n = Random.Range(0, 3);
-        int m = Random.Range(0, 6) + 1;
-        if (n == 0)
+        int speaker = Random.Range(0, 3);
+        int talkNumber = Random.Range(0, 6) + 1;
+        if (speaker == 0)
         {
             m_talk.transform.FindChild("Avatar").GetComponent<UISprite>().spriteName = "redtalk";
-            m_talk.transform.FindChild("talkLabel").GetComponent<UILabel>().text = string.Empty + Localization.instance.Get("redTalk" + m);
+            m_talk.transform.FindChild("talkLabel").GetComponent<UILabel>().text = string.Empty + Localization.instance.Get("redTalk" + talkNumber);
         }
-        else if (n == 1)
+        else if (speaker == 1)
         {
             m_talk.transform.FindChild("Avatar").GetComponent<UISprite>().spriteName = "wolfkingtalk";
-            m_talk.transform.FindChild("talkLabel").GetComponent<UILabel>().text = string.Empty + Localization.instance.Get("wolfTalk" + m);
+            m_talk.transform.FindChild("talkLabel").GetComponent<UILabel>().text = string.Empty + Localization.instance.Get("wolfTalk" + talkNumber);
         }
         else
         {
             m_talk.transform.FindChild("Avatar").GetComponent<UISprite>().spriteName = "grandmatalk";
-            m_talk.transform.FindChild("talkLabel").GetComponent<UILabel>().text = string.Empty + Localization.instance.Get("grandmaTalk" + m);
+            m_talk.transform.FindChild("talkLabel").GetComponent<UILabel>().text = string.Empty + Localization.instance.Get("grandmaTalk" + talkNumber);
         }
         
         m_talk.transform.FindChild("Avatar").GetComponent<TweenAlpha>().Reset();
@@ -1838,14 +1821,14 @@ public class UIGameController : MonoBehaviour
     public void showTutor(int step)
     {
         m_tutor.SetActive(true);
-        int n = 0;
+        int speaker = 0;
         if (step == 3)
-            n = 1;
-        if (n == 0)
+            speaker = 1;
+        if (speaker == 0)
         {
             m_tutor.transform.FindChild("Avatar").GetComponent<UISprite>().spriteName = "redtalk";
         }
-        else if (n == 1)
+        else if (speaker == 1)
         {
             m_tutor.transform.FindChild("Avatar").GetComponent<UISprite>().spriteName = "wolfkingtalk";
         }
