@@ -47,7 +47,7 @@ public class UIRankManager : MonoBehaviour
                 GameObject a_rank = NGUITools.AddChild(m_rankGrid, m_rankPrefeb);
                 a_rank.GetComponent<UIRank>().Initalize(m_rankList[i], i);
 
-                // careCYRERIO_008 - 最高ランキング25位まで表示させる。
+                // 最高ランキング25位まで表示させる。
                 if (i >= 25)
                 {
                     break;
