@@ -4,7 +4,7 @@ public class UILogoController : MonoBehaviour
 {
     private float m_time;
 
-    private bool m_isBGMPlay;
+    private bool m_isSceneSwitched;
 
     //ロゴ停止時間
     private readonly float LOGOTIME = 1.8f;
@@ -16,10 +16,10 @@ public class UILogoController : MonoBehaviour
     void Update()
     {
         m_time -= Time.deltaTime;
-        if(m_time < 0f && !m_isBGMPlay)
+        if(m_time < 0f && !m_isSceneSwitched)
         {
             UIController.SwitchScene(UIController.EUIScene.Title);
-            m_isBGMPlay = true;
+            m_isSceneSwitched = true;
         }
     }
 
