@@ -155,19 +155,19 @@ public class UIShopController : MonoBehaviour {
 		
 		m_bulletUpgradeButtonEL.onClick = OnBulletUpgradeButtonClick;
 
-		if (GameManager.moneySystem == 0) {
+		if (GameManager.moneySystem == (int)MoneySystem.Australility) {
 			m_StoneSprites[4].spriteName = "diamond";
 			m_StoneSprites[5].spriteName = "diamond";
 			
-			m_charBuy.gameObject.transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = "diamond";
-			m_charBuy.gameObject.transform.FindChild("Coin").GetComponent<UILabel>().text = "" + DataManager.Instance.charPirce[0];
+			m_charBuy.transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = "diamond";
+			m_charBuy.transform.FindChild("Coin").GetComponent<UILabel>().text = "" + DataManager.Instance.charPirce[0];
 		} else {
 			m_StoneSprites[3].spriteName = "wool1";
 			m_StoneSprites[4].spriteName = "wool1";
 			m_StoneSprites[5].spriteName = "wool1";
 			
-			m_charBuy.gameObject.transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = "wool1";
-			m_charBuy.gameObject.transform.FindChild("Coin").GetComponent<UILabel>().text = "" + DataManager.Instance.charPirce[1];
+			m_charBuy.transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = "wool1";
+			m_charBuy.transform.FindChild("Coin").GetComponent<UILabel>().text = "" + DataManager.Instance.charPirce[1];
 		}
 
 		SetBulletUpgrade();
@@ -204,13 +204,13 @@ public class UIShopController : MonoBehaviour {
 
 		for (int i = 0; i < m_Stones.Length; i++) {
 			if (GetBulletUnLockData(i) == 1) {
-                NGUITools.SetActive(m_Stones[i].gameObject.transform.FindChild("Coin").gameObject, false);
-                NGUITools.SetActive(m_Stones[i].gameObject.transform.FindChild("Lock").gameObject, false);
-                NGUITools.SetActive(m_Stones[i].gameObject.transform.FindChild("Sprite").gameObject, false);
+                NGUITools.SetActive(m_Stones[i].transform.FindChild("Coin").gameObject, false);
+                NGUITools.SetActive(m_Stones[i].transform.FindChild("Lock").gameObject, false);
+                NGUITools.SetActive(m_Stones[i].transform.FindChild("Sprite").gameObject, false);
             } else {
-                NGUITools.SetActive(m_Stones[i].gameObject.transform.FindChild("Coin").gameObject, true);
-                NGUITools.SetActive(m_Stones[i].gameObject.transform.FindChild("Lock").gameObject, true);
-                NGUITools.SetActive(m_Stones[i].gameObject.transform.FindChild("Sprite").gameObject, true);
+                NGUITools.SetActive(m_Stones[i].transform.FindChild("Coin").gameObject, true);
+                NGUITools.SetActive(m_Stones[i].transform.FindChild("Lock").gameObject, true);
+                NGUITools.SetActive(m_Stones[i].transform.FindChild("Sprite").gameObject, true);
             }
 		}
 	}
@@ -332,7 +332,7 @@ public class UIShopController : MonoBehaviour {
 	public void InitChooseMenu() {
 		
 		if (m_stonePrices != null) {
-			if (GameManager.moneySystem == 0) {
+			if (GameManager.moneySystem == (int)MoneySystem.Australility) {
 				m_stonePrices[0] = DataManager.Instance.GetWeaponPrices(0, 0);
 				m_stonePrices[1] = DataManager.Instance.GetWeaponPrices(1, 0);
 				m_stonePrices[2] = DataManager.Instance.GetWeaponPrices(2, 0);
@@ -631,18 +631,18 @@ public class UIShopController : MonoBehaviour {
 
     private void updateChar() {
 		if (DataManager.Instance.Character == 0) {
-			m_charDescription.gameObject.transform.FindChild("Text").GetComponent<UILabel>().text = Localization.instance.Get("CharText1");
+			m_charDescription.transform.FindChild("Text").GetComponent<UILabel>().text = Localization.instance.Get("CharText1");
 			NGUITools.SetActive(m_charBuy, false);
 		} else {	
-			m_charDescription.gameObject.transform.FindChild("Text").GetComponent<UILabel>().text = Localization.instance.Get("CharText2");
+			m_charDescription.transform.FindChild("Text").GetComponent<UILabel>().text = Localization.instance.Get("CharText2");
 			if(DataManager.Instance.m_isAnnieGained.Value == 0)	{		
 				NGUITools.SetActive(m_charBuy, true);
-				if (GameManager.moneySystem == 0) {
-					m_charBuy.gameObject.transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = "diamond";
-					m_charBuy.gameObject.transform.FindChild("Coin").GetComponent<UILabel>().text = "" + DataManager.Instance.charPirce[1];
+				if (GameManager.moneySystem == (int)MoneySystem.Australility) {
+					m_charBuy.transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = "diamond";
+					m_charBuy.transform.FindChild("Coin").GetComponent<UILabel>().text = "" + DataManager.Instance.charPirce[1];
 				} else {
-					m_charBuy.gameObject.transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = "wool1";
-					m_charBuy.gameObject.transform.FindChild("Coin").GetComponent<UILabel>().text = "" + DataManager.Instance.charPirceAlter[1];
+					m_charBuy.transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = "wool1";
+					m_charBuy.transform.FindChild("Coin").GetComponent<UILabel>().text = "" + DataManager.Instance.charPirceAlter[1];
 				}
 			} else {
 				NGUITools.SetActive(m_charBuy, false);
@@ -651,7 +651,7 @@ public class UIShopController : MonoBehaviour {
 	}
 	
     private void buyAnnie() {
-		if (GameManager.moneySystem == 0) {
+		if (GameManager.moneySystem == (int)MoneySystem.Australility) {
 			NativeExtention.Instance.InAppPurchase(NativeExtention.EInAppPurchseID.InAppBuyAnnie);
 		} else {
 			int price = DataManager.Instance.charPirceAlter[1];
@@ -685,8 +685,8 @@ public class UIShopController : MonoBehaviour {
 
     private void updateSkill() {
 
-		m_skillDescription.gameObject.transform.FindChild("Text").GetComponent<UILabel>().text = Localization.instance.Get("SkillText"+ (currentSkill+1));       
-		   m_skillDescription.gameObject.transform.FindChild("Title").GetComponent<UILabel>().text = Localization.instance.Get("SKILL"+ (currentSkill+1));
+		m_skillDescription.transform.FindChild("Text").GetComponent<UILabel>().text = Localization.instance.Get("SkillText"+ (currentSkill+1));       
+		   m_skillDescription.transform.FindChild("Title").GetComponent<UILabel>().text = Localization.instance.Get("SKILL"+ (currentSkill+1));
 
         int level = DataManager.Instance.GetUnlockSkills (currentSkill);
         if (level == 0) {
@@ -705,7 +705,7 @@ public class UIShopController : MonoBehaviour {
     private void updateWeapon() {
         for (int i = 0; i < m_Stones.Length; i++) {
             if (GetBulletUnLockData(i) == 1) {
-				NGUITools.SetActive(m_Stones[i].gameObject.transform.FindChild("Text").gameObject, true);
+				NGUITools.SetActive(m_Stones[i].transform.FindChild("Text").gameObject, true);
 				m_spriteStones.GetComponent<UISprite>().spriteName = m_bulletSpriteNames[i];
 				if (i == equipingWeapon) {
 					m_Stones[i].transform.FindChild("Text").GetComponent<UILabel>().text = "已装备";
@@ -748,7 +748,7 @@ public class UIShopController : MonoBehaviour {
 		int powerDeg = powerValue / 2;
 		int powerOdd = powerValue % 2;
 		float gap = 3.5f;
-		m_weaponDescription.transform.FindChild("chartBgYellow1").gameObject.transform.localScale = new Vector3(20 * powerDeg + (powerDeg - 1) * gap + powerOdd * 12, 39, 1);
+		m_weaponDescription.transform.FindChild("chartBgYellow1").localScale = new Vector3(20 * powerDeg + (powerDeg - 1) * gap + powerOdd * 12, 39, 1);
 		if(GetBulletUnLockData(selectedWeapon) == 1 && powerDeg < 10 && bLevel<5)
 		{
 			powerValue = weaponPowerGrade[selectedWeapon] * 2 + (bLevel + 1) ;
@@ -756,34 +756,34 @@ public class UIShopController : MonoBehaviour {
 			powerDeg = powerValue / 2;
 			powerOdd = powerValue % 2;
 			
-			m_weaponDescription.transform.FindChild("chartBgBlue1").gameObject.transform.localScale = new Vector3(20 * powerDeg + (powerDeg - 1) * gap + powerOdd * 12, 39, 1);
+			m_weaponDescription.transform.FindChild("chartBgBlue1").localScale = new Vector3(20 * powerDeg + (powerDeg - 1) * gap + powerOdd * 12, 39, 1);
 		}
 		else
 		{
-			m_weaponDescription.transform.FindChild("chartBgBlue1").gameObject.transform.localScale = new Vector3(0, 0, 1);
+			m_weaponDescription.transform.FindChild("chartBgBlue1").localScale = new Vector3(0, 0, 1);
 		}
 
 		int speedValue = 2 + bLevel + ((DataManager.Instance.Character == 0) ? 0 : 1);
-		m_weaponDescription.transform.FindChild("chartBgYellow2").gameObject.transform.localScale = new Vector3(20 * speedValue + (speedValue - 1) * gap, 39, 1);
+		m_weaponDescription.transform.FindChild("chartBgYellow2").localScale = new Vector3(20 * speedValue + (speedValue - 1) * gap, 39, 1);
 
 		if(GetBulletUnLockData(selectedWeapon) == 1 && speedValue < 10 && bLevel<5)
 		{	
-			m_weaponDescription.transform.FindChild("chartBgBlue2").gameObject.transform.localScale = new Vector3(20 * (speedValue + 1)+ speedValue * gap, 39, 1);
+			m_weaponDescription.transform.FindChild("chartBgBlue2").localScale = new Vector3(20 * (speedValue + 1)+ speedValue * gap, 39, 1);
 		}
 		else
 		{
-			m_weaponDescription.transform.FindChild("chartBgBlue2").gameObject.transform.localScale = new Vector3(0, 0, 1);
+			m_weaponDescription.transform.FindChild("chartBgBlue2").localScale = new Vector3(0, 0, 1);
 		}
 
 		int reloadValue = 2 + bLevel + ((DataManager.Instance.Character == 0) ? 0 : 1);
-		m_weaponDescription.transform.FindChild("chartBgYellow3").gameObject.transform.localScale = new Vector3(20 * reloadValue + (reloadValue - 1) * gap, 39, 1);
+		m_weaponDescription.transform.FindChild("chartBgYellow3").localScale = new Vector3(20 * reloadValue + (reloadValue - 1) * gap, 39, 1);
 		if(GetBulletUnLockData(selectedWeapon) == 1 && reloadValue < 10 && bLevel<5)
 		{	
-			m_weaponDescription.transform.FindChild("chartBgBlue3").gameObject.transform.localScale = new Vector3(20 * (reloadValue+1) + reloadValue * gap, 39, 1);
+			m_weaponDescription.transform.FindChild("chartBgBlue3").localScale = new Vector3(20 * (reloadValue+1) + reloadValue * gap, 39, 1);
 		}
 		else
 		{
-			m_weaponDescription.transform.FindChild("chartBgBlue3").gameObject.transform.localScale = new Vector3(0, 0, 1);
+			m_weaponDescription.transform.FindChild("chartBgBlue3").localScale = new Vector3(0, 0, 1);
 		}
     }
 
@@ -807,7 +807,7 @@ public class UIShopController : MonoBehaviour {
 					UILobbyController.Instance.lackMoney();
 				}
 			} else {
-				if (GameManager.moneySystem == 0) { 
+				if (GameManager.moneySystem == (int)MoneySystem.Australility) { 
 					if (tempSelectWeapon == 4) {
 						NativeExtention.Instance.InAppPurchase(NativeExtention.EInAppPurchseID.InAppBuyWeapon5);
 					} else {
@@ -1041,7 +1041,7 @@ public class UIShopController : MonoBehaviour {
 		
 		m_curCostPrice = m_nextCostPrice;
 		if (m_coinLabel != null) {
-			if (m_curCostPrice > (int)DataManager.Instance.myMoney.Value) {
+			if (m_curCostPrice > DataManager.Instance.myMoney.Value) {
 				m_coinLabel.text = DataManager.Instance.myMoney.Value.ToString();
 				m_coinLabel.color = Color.red;
 			} else {
@@ -1301,7 +1301,7 @@ public class UIShopController : MonoBehaviour {
 	
 	public void refreshBuyPanel() { 
 		m_skillBuyPanel.transform.FindChild("item").GetComponent<UISlicedSprite>().spriteName = skillItem[currentSkill];
-		if (GameManager.moneySystem == 0) {
+		if (GameManager.moneySystem == (int)MoneySystem.Australility) {
 			m_skillBuyPanel.transform.FindChild("CoinSprite1").GetComponent<UISprite>().spriteName = "diamond";
 			m_skillBuyPanel.transform.FindChild("Price Label1").GetComponent<UILabel>().text = "" + DataManager.Instance.inGameBulletPrice[currentSkill];
 		} else {
@@ -1348,7 +1348,7 @@ public class UIShopController : MonoBehaviour {
 				NGUITools.SetActive(m_skillUpgradePanel.transform.FindChild("upButton").gameObject, true);
 				NGUITools.SetActive(m_skillUpgradePanel.transform.FindChild("CoinSprite1").gameObject, true);
 				NGUITools.SetActive(m_skillUpgradePanel.transform.FindChild("Price Label1").gameObject, true);
-				if (GameManager.moneySystem == 0) { 
+				if (GameManager.moneySystem == (int)MoneySystem.Australility) { 
 					m_skillUpgradePanel.transform.FindChild("CoinSprite2").GetComponent<UISprite>().spriteName = "diamond";
 					m_skillUpgradePanel.transform.FindChild("Price Label2").GetComponent<UILabel>().text = "" + DataManager.Instance.skillUpgradeCash[currentSkill];
 				} else {
@@ -1425,7 +1425,7 @@ public class UIShopController : MonoBehaviour {
 	
 	void buySkill() {
 		NGUITools.SetActive(m_skillBuyPanel,false);
-		if (GameManager.moneySystem == 0) {
+		if (GameManager.moneySystem == (int)MoneySystem.Australility) {
 			if (currentSkill == 0) {
 				NativeExtention.Instance.InAppPurchase(NativeExtention.EInAppPurchseID.InAppBuyInGameBullet1);
 			} else if (currentSkill == 1) {
@@ -1448,7 +1448,7 @@ public class UIShopController : MonoBehaviour {
 	
 	void buySkillUpgrade() {
 		Debug.Log("buy skill upgrade");
-		if (GameManager.moneySystem == 0) {
+		if (GameManager.moneySystem == (int)MoneySystem.Australility) {
 			if (currentSkill == 0) {
 				NativeExtention.Instance.InAppPurchase(NativeExtention.EInAppPurchseID.InAppUpgradeSkill1);
 			} else if (currentSkill == 1) {
