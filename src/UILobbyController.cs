@@ -68,7 +68,7 @@ public class UILobbyController : MonoBehaviour
     public UIButton m_BuyCoin;
 
     float giftAnimCount;
-    int giftIndex;
+    int holoFrame;
 
     bool bShortMoney;
     int shortMoneyCounter;
@@ -94,7 +94,7 @@ public class UILobbyController : MonoBehaviour
     void Start()
     {
         print("lobby start");
-        if (GameManager.moneySystem == 0)
+        if (GameManager.moneySystem == (int)MoneySystem.Australility)
         {
             Debug.Log("One money");
             NGUITools.SetActive(m_rightPanel.transform.FindChild("Panel Show Coin").FindChild("Wool").gameObject, false);
@@ -104,8 +104,8 @@ public class UILobbyController : MonoBehaviour
             Debug.Log("Two money");
             NGUITools.SetActive(m_rightPanel.transform.FindChild("Panel Show Coin").FindChild("Wool").gameObject, true);
 
-            m_rightPanel.transform.FindChild("Panel Show Coin").FindChild("Coin").transform.localPosition = new Vector3(-200f, 0, 0f);
-            m_rightPanel.transform.FindChild("Panel Show Coin").FindChild("Wool").transform.localPosition = new Vector3(52f, 18f, -1f);
+            m_rightPanel.transform.FindChild("Panel Show Coin").FindChild("Coin").localPosition = new Vector3(-200f, 0, 0f);
+            m_rightPanel.transform.FindChild("Panel Show Coin").FindChild("Wool").localPosition = new Vector3(52f, 18f, -1f);
 
         }
         m_lobbyState = UILobbyController.ELobbyState.Shop;
@@ -179,7 +179,7 @@ public class UILobbyController : MonoBehaviour
 
     public void showGiftPanel()
     {
-        if (GameManager.moneySystem == 0)
+        if (GameManager.moneySystem == (int)MoneySystem.Australility)
         {
             m_giftSelect.transform.FindChild("gift1").FindChild("CoinSprite").GetComponent<UISprite>().spriteName = "diamond";
             m_giftSelect.transform.FindChild("gift2").FindChild("CoinSprite").GetComponent<UISprite>().spriteName = "diamond";
@@ -281,7 +281,7 @@ public class UILobbyController : MonoBehaviour
             ShowShop();   
             if(UIController.Instance.backFlag >= 2)
             {
-                transform.gameObject.SetActive(false);
+                gameObject.SetActive(false);
             }
             NGUITools.SetActive(m_Buttons, false);
         }
@@ -324,44 +324,44 @@ public class UILobbyController : MonoBehaviour
             giftAnimCount++;
             if (giftAnimCount > 5)
             {
-                if (giftIndex == 0)
+                if (holoFrame == 0)
                 {
                     m_giftButton.transform.FindChild("holo").GetComponent<UISlicedSprite>().spriteName = "holo3";
-                    giftIndex = 1;
+                    holoFrame = 1;
                 }
-                else if (giftIndex == 1)
+                else if (holoFrame == 1)
                 {
                     m_giftButton.transform.FindChild("holo").GetComponent<UISlicedSprite>().spriteName = "holo3";
-                        giftIndex = 2;
+                        holoFrame = 2;
                 }
-                else if (giftIndex == 2)
+                else if (holoFrame == 2)
                 {
                     m_giftButton.transform.FindChild("holo").GetComponent<UISlicedSprite>().spriteName = "holo3";
-                        giftIndex = 3;
+                        holoFrame = 3;
                 }
-                else if (giftIndex == 3)
+                else if (holoFrame == 3)
                 {
                     m_giftButton.transform.FindChild("holo").GetComponent<UISlicedSprite>().spriteName = "holo1";
-                    giftIndex = 4;
+                    holoFrame = 4;
                 }
-                else if (giftIndex == 4)
+                else if (holoFrame == 4)
                 {
                     m_giftButton.transform.FindChild("holo").GetComponent<UISlicedSprite>().spriteName = "holo2";
-                    giftIndex = 5;
+                    holoFrame = 5;
                 }
-                else if (giftIndex == 5)
+                else if (holoFrame == 5)
                 {
                     m_giftButton.transform.FindChild("holo").GetComponent<UISlicedSprite>().spriteName = "holo2";
-                    giftIndex = 6;
+                    holoFrame = 6;
                 }
-                else if (giftIndex == 6)
+                else if (holoFrame == 6)
                 {
                     m_giftButton.transform.FindChild("holo").GetComponent<UISlicedSprite>().spriteName = "holo2";
-                    giftIndex = 7;
-                }else if (giftIndex == 7)
+                    holoFrame = 7;
+                }else if (holoFrame == 7)
                 {
                     m_giftButton.transform.FindChild("holo").GetComponent<UISlicedSprite>().spriteName = "holo1";
-                    giftIndex = 0;
+                    holoFrame = 0;
                 }
 
                 giftAnimCount = 0;
@@ -483,23 +483,23 @@ public class UILobbyController : MonoBehaviour
 
     void SetBulletModel()
     {                      
-        if (GameManager.Instance.itemSlot1 == (GameManager.bulletGrade)0)
+        if (GameManager.Instance.itemSlot1 == GameManager.bulletGrade.STONE)
         {
-            Transform model = m_gili.transform.FindChild(bulletModelPath).transform;
+            Transform model = m_gili.transform.FindChild(bulletModelPath);
             model.GetChild(2).gameObject.SetActive(true);
             model.GetChild(1).gameObject.SetActive(false);
             model.GetChild(0).gameObject.SetActive(false);
         }
         else if (GameManager.Instance.itemSlot1 == GameManager.bulletGrade.MACE)
         {
-            Transform model = m_gili.transform.FindChild(bulletModelPath).transform;
+            Transform model = m_gili.transform.FindChild(bulletModelPath);
             model.GetChild(2).gameObject.SetActive(false);
             model.GetChild(1).gameObject.SetActive(true);
             model.GetChild(0).gameObject.SetActive(false);
         }
         else if (GameManager.Instance.itemSlot1 == GameManager.bulletGrade.WEIGHT)
         {
-            Transform model = m_gili.transform.FindChild(bulletModelPath).transform;
+            Transform model = m_gili.transform.FindChild(bulletModelPath);
             model.GetChild(2).gameObject.SetActive(false);
             model.GetChild(1).gameObject.SetActive(false);
             model.GetChild(0).gameObject.SetActive(true);
@@ -512,10 +512,10 @@ public class UILobbyController : MonoBehaviour
 		m_inappPanel.GetComponent <InAppManager> ().SetInAppState (InAppManager.EInAppState.Slinghshot);
         NGUITools.SetActive(m_inappPanel.transform.FindChild("LackLabel").gameObject, false);
 
-        if (GameManager.moneySystem == 0)
+        if (GameManager.moneySystem == (int)MoneySystem.Australility)
         {
             NGUITools.SetActive(m_inappPanel.transform.FindChild("Buy Wool Tap").gameObject, false);
-            m_inappPanel.transform.FindChild("Buy Coin Tap").transform.localPosition = new Vector3(140f, 186.2498f, -4f);
+            m_inappPanel.transform.FindChild("Buy Coin Tap").localPosition = new Vector3(140f, 186.2498f, -4f);
         }
 	}
 
@@ -533,10 +533,10 @@ public class UILobbyController : MonoBehaviour
 		m_inappPanel.GetComponent <InAppManager> ().SetInAppState (InAppManager.EInAppState.Coin);
         NGUITools.SetActive(m_inappPanel.transform.FindChild("LackLabel").gameObject, false);
 
-        if (GameManager.moneySystem == 0)
+        if (GameManager.moneySystem == (int)MoneySystem.Australility)
         {
             NGUITools.SetActive(m_inappPanel.transform.FindChild("Buy Wool Tap").gameObject, false);
-            m_inappPanel.transform.FindChild("Buy Coin Tap").transform.localPosition = new Vector3(140f, 186.2498f, -4f);
+            m_inappPanel.transform.FindChild("Buy Coin Tap").localPosition = new Vector3(140f, 186.2498f, -4f);
         }
 	}
 
@@ -595,8 +595,8 @@ public class UILobbyController : MonoBehaviour
         var inputString = go.name;
         string removeString = "gift";
         int index = inputString.IndexOf(removeString);
-        string newString = index < 0 ? inputString : inputString.Remove(index, removeString.Length);
-        currentGift = int.Parse(newString);
+        string giftNumber = index < 0 ? inputString : inputString.Remove(index, removeString.Length);
+        currentGift = int.Parse(giftNumber);
         Debug.Log("gift " + currentGift);
 
         if ((currentGift == 1 && DataManager.Instance.hasGotGift1) || (currentGift == 2 && DataManager.Instance.hasGotGift2) || (currentGift == 3 && DataManager.Instance.hasGotGift3))
@@ -606,7 +606,7 @@ public class UILobbyController : MonoBehaviour
 
         NGUITools.SetActive(m_giftSelect, false);
 
-        if (GameManager.moneySystem == 1)
+        if (GameManager.moneySystem == (int)MoneySystem.Norland)
         {
             int price = DataManager.Instance.giftPriceAlter[currentGift - 1];
             if (DataManager.Instance.myWool.Value >= price)
@@ -650,10 +650,10 @@ public class UILobbyController : MonoBehaviour
         var inputString = go.name;
         string removeString = "gift";
         int index = inputString.IndexOf(removeString);
-        string newString = index < 0
+        string giftNumber = index < 0
             ? inputString
                 : inputString.Remove(index, removeString.Length);
-        currentGift = int.Parse(newString);
+        currentGift = int.Parse(giftNumber);
         Debug.Log("gift " +  currentGift);
 
         if ((currentGift == 1 && DataManager.Instance.hasGotGift1) || (currentGift == 2 && DataManager.Instance.hasGotGift2) || (currentGift == 3 && DataManager.Instance.hasGotGift3))
@@ -906,7 +906,7 @@ public class UILobbyController : MonoBehaviour
 
     public void CloseAchievement()
     {
-        NGUITools.SetActive(m_minislotPanel.gameObject, true);
+        NGUITools.SetActive(m_minislotPanel, true);
 
         m_Option.isEnabled = true;
         m_Info.isEnabled = true;
