@@ -18,10 +18,10 @@ public class Bullet2CheckboxClick : UICheckbox
 	{
         SoundManager.Instance.PlayEffectSound(SoundManager.EFFECTLIST.BUTTON, 1f, 1f);
 
-		int myMoney = DataManager.Instance.GetWeaponPrices( idx, 0 );
+		int price = DataManager.Instance.GetWeaponPrices( idx, 0 );
 		// A positive value is the shortfall: price 500 with 300 coins gives 200, which falls
 		// through to lackMoney.
-		int tmpLack = myMoney - DataManager.Instance.myMoney.Value;
+		int shortfall = price - DataManager.Instance.myMoney.Value;
 
 		// Flag 1 means unlocked; the isChecked guard makes a second click on the already chosen
 		// slot do nothing.
@@ -35,7 +35,7 @@ public class Bullet2CheckboxClick : UICheckbox
 				UIShopController.Instance.SetBulletModel();
 			}
 		}
-		else if( 0 == UIShopController.Instance.GetBulletUnLockData( idx ) && tmpLack <= 0 )
+		else if( 0 == UIShopController.Instance.GetBulletUnLockData( idx ) && shortfall <= 0 )
 		{
 			GameObject p = NGUITools.AddChild( GameObject.Find("Popup Pos"), Resources.Load("_UI/Prefeb/Panel Popup") as GameObject );
 

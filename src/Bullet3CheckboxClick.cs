@@ -14,8 +14,8 @@ public class Bullet3CheckboxClick : UICheckbox
 	{
         SoundManager.Instance.PlayEffectSound(SoundManager.EFFECTLIST.BUTTON, 1f, 1f);
 
-		int myMoney = DataManager.Instance.GetWeaponPrices( idx, 0 );
-		int tmpLack = myMoney - DataManager.Instance.myMoney.Value;
+		int price = DataManager.Instance.GetWeaponPrices( idx, 0 );
+		int shortfall = price - DataManager.Instance.myMoney.Value;
 
 		// Equipping writes the grade to GameManager.itemSlot1, stores it as an int in prevWeapon,
 		// marks this checkbox and refreshes the shop's bullet model, in that order.
@@ -29,7 +29,7 @@ public class Bullet3CheckboxClick : UICheckbox
 				UIShopController.Instance.SetBulletModel();
 			}
 		}
-		else if( 0 == UIShopController.Instance.GetBulletUnLockData( idx ) && tmpLack <= 0 )
+		else if( 0 == UIShopController.Instance.GetBulletUnLockData( idx ) && shortfall <= 0 )
 		{
 			// The popup prefab is added under the object named "Popup Pos", and its OK or cancel
 			// choice comes back through UpgradeClickDelegate.
@@ -42,7 +42,7 @@ public class Bullet3CheckboxClick : UICheckbox
 		}
 		else
 		{
-			// Runs for a shortfall (price 800, coins 600 gives tmpLack 200) and for any unlock
+			// Runs for a shortfall (price 800, coins 600 gives shortfall 200) and for any unlock
 			// flag other than 0 or 1.
 			UILobbyController.Instance.lackMoney();
 		}

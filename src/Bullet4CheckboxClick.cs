@@ -14,10 +14,10 @@ public class Bullet4CheckboxClick : UICheckbox
 	{
         SoundManager.Instance.PlayEffectSound(SoundManager.EFFECTLIST.BUTTON, 1f, 1f);
 
-		int myMoney = DataManager.Instance.GetWeaponPrices( idx, 0 );
-		// tmpLack is price minus coins, so zero or below means affordable: price 1000 with 1000
+		int price = DataManager.Instance.GetWeaponPrices( idx, 0 );
+		// shortfall is price minus coins, so zero or below means affordable: price 1000 with 1000
 		// coins gives 0 and opens the popup.
-		int tmpLack = myMoney - DataManager.Instance.myMoney.Value;
+		int shortfall = price - DataManager.Instance.myMoney.Value;
 
 		if( 1 == UIShopController.Instance.GetBulletUnLockData( idx ) )
 		{
@@ -31,7 +31,7 @@ public class Bullet4CheckboxClick : UICheckbox
 				UIShopController.Instance.SetBulletModel();
 			}
 		}
-		else if( 0 == UIShopController.Instance.GetBulletUnLockData( idx ) && tmpLack <= 0 )
+		else if( 0 == UIShopController.Instance.GetBulletUnLockData( idx ) && shortfall <= 0 )
 		{
 			// A new popup instance is created on every qualifying click.
 			GameObject p = NGUITools.AddChild( GameObject.Find("Popup Pos"), Resources.Load("_UI/Prefeb/Panel Popup") as GameObject );

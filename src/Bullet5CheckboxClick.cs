@@ -14,7 +14,7 @@ public class Bullet5CheckboxClick : UICheckbox
 	{
         SoundManager.Instance.PlayEffectSound(SoundManager.EFFECTLIST.BUTTON, 1f, 1f);
 
-		int myMoney = DataManager.Instance.GetWeaponPrices( idx, 0 );
+		int price = DataManager.Instance.GetWeaponPrices( idx, 0 );
 
 		// Unlock flag 1 equips the grade; a flag other than 0 or 1 does nothing at all.
 		if( 1 == UIShopController.Instance.GetBulletUnLockData( idx ) )
@@ -50,22 +50,22 @@ public class Bullet5CheckboxClick : UICheckbox
 		if( UIPopupState.OK == state )
 		{
 			// moneySystem selects between a store purchase and paying with wool.
-			if( GameManager.moneySystem == 0 )
+			if( GameManager.moneySystem == (int)MoneySystem.Australility )
 			    NativeExtention.Instance.InAppPurchase(NativeExtention.EInAppPurchseID.InAppBuyWeapon5);
 			else
 			{
 				// The wool price comes from GetWeaponPricesAlter with this slot's index 4.
-				int myMoney = DataManager.Instance.GetWeaponPricesAlter( 4, 0 );
+				int price = DataManager.Instance.GetWeaponPricesAlter( 4, 0 );
 				// Here the sign is wool minus price, so zero or more means affordable: 30 wool and
 				// a price of 25 gives 5.
-				int tmpLack = DataManager.Instance.myWool.Value - myMoney;
+				int woolLeft = DataManager.Instance.myWool.Value - price;
 
-                if (tmpLack >= 0)
+                if (woolLeft >= 0)
                 {
                     // CompleteInAppPurchase is called with the fixed id string "11" before the
                     // wool is deducted.
                     NativeExtention.Instance.CompleteInAppPurchase("" + 11);
-                    DataManager.Instance.myWool.Value -= myMoney;
+                    DataManager.Instance.myWool.Value -= price;
 				}
 				else
 				{

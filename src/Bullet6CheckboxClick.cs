@@ -15,8 +15,8 @@ public class Bullet6CheckboxClick : UICheckbox
 	{
         SoundManager.Instance.PlayEffectSound(SoundManager.EFFECTLIST.BUTTON, 1f, 1f);
 
-		int myMoney = DataManager.Instance.GetWeaponPrices( idx, 0 );
-		int tmpLack = myMoney - DataManager.Instance.myWool.Value;
+		int price = DataManager.Instance.GetWeaponPrices( idx, 0 );
+		int shortfall = price - DataManager.Instance.myWool.Value;
 
 		// Only flag 1 equips; the checked state prevents reapplying the same choice.
 		if( 1 == UIShopController.Instance.GetBulletUnLockData( idx ) )
@@ -53,22 +53,22 @@ public class Bullet6CheckboxClick : UICheckbox
 
 		if( UIPopupState.OK == state )
 		{
-			if( GameManager.moneySystem == 0 )
+			if( GameManager.moneySystem == (int)MoneySystem.Australility )
                 NativeExtention.Instance.InAppPurchase(NativeExtention.EInAppPurchseID.InAppBuyWeapon6);
 			else
 			{
 				// The alternate price for index 5 is the one checked against wool, not the
 				// GetWeaponPrices value read on click.
-				int myMoney = DataManager.Instance.GetWeaponPricesAlter( 5, 0 );
+				int price = DataManager.Instance.GetWeaponPricesAlter( 5, 0 );
 				// For example, 40 wool against a price of 50 gives -10, which leads to lackWool.
-				int tmpLack = DataManager.Instance.myWool.Value - myMoney;
+				int woolLeft = DataManager.Instance.myWool.Value - price;
 
-                if (tmpLack >= 0)
+                if (woolLeft >= 0)
                 {
                     // On enough wool, the completion call gets the id string "12" and the wool is
                     // deducted afterwards.
                     NativeExtention.Instance.CompleteInAppPurchase("" + 12);
-                    DataManager.Instance.myWool.Value -= myMoney;
+                    DataManager.Instance.myWool.Value -= price;
 				}
 				else
 				{
