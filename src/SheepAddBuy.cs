@@ -10,7 +10,7 @@ public class SheepAddBuy : MonoBehaviour {
 	public UISlider m_sheepAddSlider;
 	
 	float m_maxTime;
-	float m_time;
+	float m_startTime;
 	
 	public bool m_isQuit;
 
@@ -21,9 +21,9 @@ public class SheepAddBuy : MonoBehaviour {
 		m_maxTime = 3.0f;
 		// Real time keeps counting while Time.timeScale is 0, so after 1.5 seconds the slider
 		// shows 1 - 1.5 / 3 = 0.5.
-		m_time = Time.realtimeSinceStartup;
+		m_startTime = Time.realtimeSinceStartup;
 
-		if (GameManager.moneySystem == 0) 
+		if (GameManager.moneySystem == (int)MoneySystem.Australility) 
 		{
 			m_submitButton.transform.FindChild ("Coin Sprite").GetComponent<UISprite> ().spriteName = "diamond";
 		}
@@ -37,11 +37,11 @@ public class SheepAddBuy : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
-		float currTime = Time.realtimeSinceStartup - m_time;
+		float elapsed = Time.realtimeSinceStartup - m_startTime;
 	
-		m_sheepAddSlider.sliderValue = 1.0f - (currTime / m_maxTime);
+		m_sheepAddSlider.sliderValue = 1.0f - (elapsed / m_maxTime);
 		
-		if(currTime >= m_maxTime && !GameManager.Instance.bQuitSheepAddPopup)
+		if(elapsed >= m_maxTime && !GameManager.Instance.bQuitSheepAddPopup)
 		{
 			Destroy(this.gameObject);
 			GameManager.Instance.GameOver();
