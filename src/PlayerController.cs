@@ -215,10 +215,9 @@ public class PlayerController : MonoBehaviour {
 				bBiggerStart = false;
 			}
 
-			float newTime = Time.time;
 			// After 13 seconds the music call is repeated with 1.0, the effect is hidden and the
 			// mode ends.
-			if(newTime - biggerStartTime > powerItemTime)
+			if(Time.time - biggerStartTime > powerItemTime)
 			{
 				SoundManager.Instance.SetBGMVolume(SoundManager.BGMLIST.INGAME, 1.0f, 1.0f);
 				powerUpEff.SetActive(false);
@@ -246,13 +245,13 @@ public class PlayerController : MonoBehaviour {
 	/// </summary>
 	void SetRandomBullet()
 	{
-		Transform bulletModels = thisTransform.FindChild(bulletModelPath).transform;
+		Transform bulletModels = thisTransform.FindChild(bulletModelPath);
 		 
 		int grandChildCount = 0;
 		if(GameManager.Instance.currBulletGrade == GameManager.bulletGrade.FRUIT)
 		{	
 			grandChildCount = 2;
-			Transform bulletGradeTransform = bulletModels.Find("fruit").transform;
+			Transform bulletGradeTransform = bulletModels.Find("fruit");
 			int bulletRandomMax = bulletGradeTransform.childCount;
 			// Random.Range with ints excludes the upper bound, so the index is always a valid
 			// child.
@@ -270,7 +269,7 @@ public class PlayerController : MonoBehaviour {
 		else if(GameManager.Instance.currBulletGrade == GameManager.bulletGrade.TOOL)
 		{	
 			grandChildCount = 5;
-			Transform bulletGradeTransform = bulletModels.Find("tool").transform;
+			Transform bulletGradeTransform = bulletModels.Find("tool");
 			int bulletRandomMax = bulletGradeTransform.childCount;
 			randomBulletNum = Random.Range(0, bulletRandomMax);
 			bulletGradeTransform.GetChild(randomBulletNum).gameObject.SetActive(true);
@@ -293,7 +292,7 @@ public class PlayerController : MonoBehaviour {
 	void InitBulletModel()
 	{
 		print ("name:" + thisTransform.gameObject.name);
-		Transform bulletModels = thisTransform.FindChild(bulletModelPath).transform;
+		Transform bulletModels = thisTransform.FindChild(bulletModelPath);
 		
 		int grandChildCount = 0;
 
@@ -341,7 +340,7 @@ public class PlayerController : MonoBehaviour {
 			}
 			case GameManager.bulletGrade.FRUIT:
 			{
-				Transform bulletGradeTransform = bulletModels.Find("fruit").transform;
+				Transform bulletGradeTransform = bulletModels.Find("fruit");
 				for(int i = 0; i < bulletKindMax; ++i)
 				{
 					bulletModels.GetChild(i).gameObject.SetActive(false);
@@ -364,7 +363,7 @@ public class PlayerController : MonoBehaviour {
 			}
 			case GameManager.bulletGrade.TOOL:
 			{
-				Transform bulletGradeTransform = bulletModels.Find("tool").transform;
+				Transform bulletGradeTransform = bulletModels.Find("tool");
 				for(int i = 0; i < bulletKindMax; ++i)
 				{
 					bulletModels.GetChild(i).gameObject.SetActive(false);
@@ -476,10 +475,10 @@ public class PlayerController : MonoBehaviour {
 			return false;
 		}
 		
-		if((GameManager.Instance.currBulletOption == 0 && GameManager.Instance.clipCounts > 0) ||
-		   (GameManager.Instance.currBulletOption == GameManager.bulletOption.PIERCE && GameManager.Instance.bulletCounts[2] > 0) ||
-		   (GameManager.Instance.currBulletOption == GameManager.bulletOption.SHOT && GameManager.Instance.bulletCounts[1] > 0) ||
-		   (GameManager.Instance.currBulletOption == GameManager.bulletOption.BOMB && GameManager.Instance.bulletCounts[4] > 0))
+		if((GameManager.Instance.currBulletOption == GameManager.bulletOption.NULL && GameManager.Instance.clipCounts > 0) ||
+		   (GameManager.Instance.currBulletOption == GameManager.bulletOption.PIERCE && GameManager.Instance.bulletCounts[(int)GameManager.bulletOption.PIERCE] > 0) ||
+		   (GameManager.Instance.currBulletOption == GameManager.bulletOption.SHOT && GameManager.Instance.bulletCounts[(int)GameManager.bulletOption.SHOT] > 0) ||
+		   (GameManager.Instance.currBulletOption == GameManager.bulletOption.BOMB && GameManager.Instance.bulletCounts[(int)GameManager.bulletOption.BOMB] > 0))
 		{
 			bShoot = true;
 		}
@@ -498,15 +497,15 @@ public class PlayerController : MonoBehaviour {
 		{
 			// Only runs when the count is above 0, so counts never go negative here.
 			GameManager.Instance.bulletCounts[(int)GameManager.Instance.currBulletOption]--;
-			if(GameManager.Instance.currBulletOption == 0)
+			if(GameManager.Instance.currBulletOption == GameManager.bulletOption.NULL)
 			{
 				GameManager.Instance.clipCounts--;
 			}
-			if((int)GameManager.Instance.currBulletOption != 0)
+			if((int)GameManager.Instance.currBulletOption != (int)GameManager.bulletOption.NULL)
 			{
 				GameManager.Instance.logBullet((int)GameManager.Instance.currBulletOption - 1);
 			}
-			if((int)GameManager.Instance.currBulletOption != 0)
+			if((int)GameManager.Instance.currBulletOption != (int)GameManager.bulletOption.NULL)
 			{
 				GameManager.Instance.skillUsedCount++;
 			}
@@ -515,7 +514,7 @@ public class PlayerController : MonoBehaviour {
 			{
 				DataManager.Instance.setBulletCounts((int)GameManager.Instance.currBulletOption - 1, GameManager.Instance.bulletCounts[(int)GameManager.Instance.currBulletOption]);
 			}
-			if((int)GameManager.Instance.currBulletOption == 0)
+			if((int)GameManager.Instance.currBulletOption == (int)GameManager.bulletOption.NULL)
 			{
 				if(DataManager.Instance.clipLevel >= 0 && GameManager.Instance.clipCounts <= 0)
 				{
@@ -530,7 +529,7 @@ public class PlayerController : MonoBehaviour {
 		else
 		{
 			// no bullets left
-			if(GameManager.Instance.currBulletOption == 0 && GameManager.Instance.bulletCounts[(int)GameManager.Instance.currBulletOption] <= 0)
+			if(GameManager.Instance.currBulletOption == GameManager.bulletOption.NULL && GameManager.Instance.bulletCounts[(int)GameManager.Instance.currBulletOption] <= 0)
 			{
 				// An empty basic option opens the bullet purchase prompt.
 				UIGameController.Instance.showBuyBullets();
@@ -583,7 +582,7 @@ public class PlayerController : MonoBehaviour {
 			{
 				// Drag repeat interval shrinks with level: 0.3 × (6 − level) / 6, so level 0 waits
 				// 0.3 s and level 5 waits 0.05 s.
-				if(Time.time - touchTime > 0.3f * ((float)(6- currSlingshotLevel) / 6.0f))
+				if(Time.time - touchTime > 0.3f * ((6- currSlingshotLevel) / 6.0f))
 				{
 					touchTime = Time.time;
 					bMouseTouch = true;
