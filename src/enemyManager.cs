@@ -30,7 +30,7 @@ public class enemyManager : MonoBehaviour {
 
 	//========
 	private float startTime;
-	private float hitTimeLeft;
+	private float timeSinceHit;
 	public bool bHitByDogs;
 	public GameObject healthBarPrefab;
 	public GameObject healthBarObj;
@@ -76,7 +76,7 @@ public class enemyManager : MonoBehaviour {
 			GameManager.Instance.destroyedEnemyCount++;
 			if (bKidnap) 
 			{
-				Destroy(kidnappedSheep.gameObject);
+				Destroy(kidnappedSheep);
 			}
 		}
 
@@ -193,21 +193,21 @@ public class enemyManager : MonoBehaviour {
 		}
 		ChangeSkin();
 
-		int bruteToHit;
+		int hitRoll;
 
 		//==================================================
 		//Calculate whether the wolf can be hitted or not
 		if (enemyKind == 1)
 		{
-			bruteToHit = Random.Range(0, 100);
-			if (bruteToHit > 80) {
+			hitRoll = Random.Range(0, 100);
+			if (hitRoll > 80) {
 				bCanHit = true;
 			} else {
 				bCanHit = false;
 			}
 		} else {
-			bruteToHit = Random.Range(0, 100);
-			if(bruteToHit > 10)
+			hitRoll = Random.Range(0, 100);
+			if(hitRoll > 10)
 			{
 				bCanHit = true;
 			}
@@ -244,7 +244,7 @@ public class enemyManager : MonoBehaviour {
 				GameManager.Instance.currSWATNum--;
 				if (bKidnap) 
 				{
-					Destroy(kidnappedSheep.gameObject);
+					Destroy(kidnappedSheep);
 				}
 			}
 		}
@@ -253,9 +253,9 @@ public class enemyManager : MonoBehaviour {
 		//=============================================
 		//if the Enemy is Hited
 		if (currState == state.HITED) {
-			hitTimeLeft = Time.time - startTime;
+			timeSinceHit = Time.time - startTime;
 			if (enemyKind != 4) {
-				if (hitTimeLeft >= 0.8f) {
+				if (timeSinceHit >= 0.8f) {
 					GameManager.Instance.destroyedEnemyCount++;
 					GameManager.Instance.killedEnemyCount++;
 					GameManager.Instance.p_hitWolfNum.Value++;
@@ -360,8 +360,8 @@ public class enemyManager : MonoBehaviour {
 			bHit = false;
 		} else {
 			if(bHitColor){
-				hitTimeLeft = Time.time - startTime;
-				if (hitTimeLeft > 0.1f) {
+				timeSinceHit = Time.time - startTime;
+				if (timeSinceHit > 0.1f) {
 					BackToOriginColor();
 					bHitColor = false;
 				}
@@ -385,9 +385,9 @@ public class enemyManager : MonoBehaviour {
 		//===============================================
 		//OOOOO Display the Wolf's Health Bar OOO
 		healthBarObj.transform.position = Camera.main.WorldToViewportPoint(this.transform.position);
-		Vector3 temp = healthBarObj.transform.position;
-		temp.y += 0.13f;
-		healthBarObj.transform.position = temp;
+		Vector3 barPos = healthBarObj.transform.position;
+		barPos.y += 0.13f;
+		healthBarObj.transform.position = barPos;
 		//===============================================
 		//===============================================
 		//==============================
@@ -403,8 +403,7 @@ public class enemyManager : MonoBehaviour {
 
 			if (currState == state.GOTOHOUSE) 
 			{
-				Vector3 moveDir = preMoveDir;
-				this.rigidbody.velocity = moveDir * speed;
+				this.rigidbody.velocity = preMoveDir * speed;
 				if(enemyKind == 4)
 				{
 					animation.Play("idle");
@@ -416,8 +415,7 @@ public class enemyManager : MonoBehaviour {
 			} else if (currState == state.RUNAWAY) 
 			{
 
-				Vector3 moveDir = preMoveDir;
-				this.rigidbody.velocity = moveDir * speed;
+				this.rigidbody.velocity = preMoveDir * speed;
 				if (bKidnap) {
 					PlayKidnapAni();
 				} else {
@@ -557,8 +555,7 @@ public class enemyManager : MonoBehaviour {
 		
 		} else if (enemyKind == 3) {
 
-			GameObject mode = transform.FindChild("Bip001").gameObject;
-			mode.transform.FindChild("Bip001 Pelvis").animation.Play(strAni);
+			transform.FindChild("Bip001").FindChild("Bip001 Pelvis").animation.Play(strAni);
 		
 		} else if (enemyKind == 4) {
 
@@ -594,8 +591,7 @@ public class enemyManager : MonoBehaviour {
 		
 		} else if (enemyKind == 3 || enemyKind == 5) {
 
-			GameObject mode = transform.FindChild("Bip001").gameObject;
-			mode.transform.FindChild("Bip001 Pelvis").renderer.material.mainTexture = skinTextures[skinIndex];				
+			transform.FindChild("Bip001").FindChild("Bip001 Pelvis").renderer.material.mainTexture = skinTextures[skinIndex];				
 		
 		} else if (enemyKind == 4) {
 
@@ -616,20 +612,20 @@ public class enemyManager : MonoBehaviour {
 	private void StunWolf() {
 		rigidbody.velocity = new Vector3(0,0,0);
 		animation.Stop();
-		Vector3 iPos = transform.position;
-		Vector3 shiftTemp = new Vector3(0.03f, 0f, 0f);
+		Vector3 shakePos = transform.position;
+		Vector3 shakeOffset = new Vector3(0.03f, 0f, 0f);
 		iStunCount++;
 		if (iStunCount%3 == 0) 
 		{
 			if (bStunFlip) {
-				iPos += shiftTemp;
+				shakePos += shakeOffset;
 				bStunFlip = false;
 			} else {
-				iPos -= shiftTemp;
+				shakePos -= shakeOffset;
 				bStunFlip = true;
 			}
 		}
-		transform.position = iPos;
+		transform.position = shakePos;
 	}
 	//========================
 	//OOOOO	SetEnemyStat
@@ -674,8 +670,7 @@ public class enemyManager : MonoBehaviour {
 			transform.FindChild("wolf_sheep1").renderer.material.SetColor("_Color", Color.red);
 			transform.FindChild("wolf_sheep2").renderer.material.SetColor("_Color", Color.red);
 		} else if (enemyKind == 3 || enemyKind == 5) {
-			GameObject mode = transform.FindChild("Bip001").gameObject;
-			mode.transform.FindChild("Bip001 Pelvis").renderer.material.SetColor("_Color", Color.red);			
+			transform.FindChild("Bip001").FindChild("Bip001 Pelvis").renderer.material.SetColor("_Color", Color.red);			
 		}else if (enemyKind == 4) {
 
 			transform.FindChild("wolf_classic").renderer.material.SetColor("_Color", Color.red);
@@ -696,8 +691,7 @@ public class enemyManager : MonoBehaviour {
 			transform.FindChild("wolf_sheep1").renderer.material.SetColor("_Color", originColor);
 			transform.FindChild("wolf_sheep2").renderer.material.SetColor("_Color", originColor);
 		} else if (enemyKind == 3 || enemyKind == 5) {
-			GameObject mode = transform.FindChild("Bip001").gameObject;
-			mode.transform.FindChild("Bip001 Pelvis").renderer.material.SetColor("_Color", originColor);			
+			transform.FindChild("Bip001").FindChild("Bip001 Pelvis").renderer.material.SetColor("_Color", originColor);			
 		}else if (enemyKind == 4) {
 
 			transform.FindChild("wolf_classic").renderer.material.SetColor("_Color", originColor);
@@ -721,15 +715,13 @@ public class enemyManager : MonoBehaviour {
 				originColor = transform.FindChild("wolf_sheep1").renderer.material.GetColor("_Color");
 			break;
 			case 3:
-				GameObject mode = transform.FindChild("Bip001").gameObject;
-				originColor = mode.transform.FindChild("Bip001 Pelvis").renderer.material.GetColor("_Color");
+				originColor = transform.FindChild("Bip001").FindChild("Bip001 Pelvis").renderer.material.GetColor("_Color");
 			break;
 			case 4:
 				originColor = transform.FindChild("wolf_classic").renderer.material.GetColor("_Color");
 			break;
 			case 5:
-				GameObject mode2 = transform.FindChild("Bip001").gameObject;
-				originColor = mode2.transform.FindChild("Bip001 Pelvis").renderer.material.GetColor("_Color");
+				originColor = transform.FindChild("Bip001").FindChild("Bip001 Pelvis").renderer.material.GetColor("_Color");
 				break;
 		}
 	}
