@@ -137,7 +137,7 @@ public class BulletManager : MonoBehaviour {
 		yield return new WaitForSeconds(0.1f);
 		
 		Destroy(gameObject);
-		Destroy(bulletShadow.gameObject);
+		Destroy(bulletShadow);
 		GameManager.Instance.SkillCountCheck();
 	}
 	
@@ -160,7 +160,7 @@ public class BulletManager : MonoBehaviour {
 			// 일반 총알일 경우
 			if(bulletOption == GameManager.bulletOption.NORMAL) {
 				Destroy(gameObject);
-				Destroy(bulletShadow.gameObject);
+				Destroy(bulletShadow);
 				GameManager.Instance.SkillCountCheck();
 			}
 			// 폭탄일 경우
@@ -178,7 +178,7 @@ public class BulletManager : MonoBehaviour {
 					shotBullet_2.GetComponent<BulletManager>().bShotBulletHitCheck = true;
 		
 				Destroy(gameObject);
-				Destroy(bulletShadow.gameObject);
+				Destroy(bulletShadow);
 				GameManager.Instance.SkillCountCheck();
 			}
 
@@ -212,7 +212,7 @@ public class BulletManager : MonoBehaviour {
 
 			if(bulletOption != GameManager.bulletOption.PIERCE) {
 				Destroy(gameObject);
-				Destroy(bulletShadow.gameObject);
+				Destroy(bulletShadow);
 				GameManager.Instance.SkillCountCheck();
 			}
 		}
@@ -231,7 +231,7 @@ public class BulletManager : MonoBehaviour {
 			}
 			
 			Destroy(gameObject);
-			Destroy(bulletShadow.gameObject);
+			Destroy(bulletShadow);
 			GameManager.Instance.SkillCountCheck();
 		}		
 	}
@@ -243,22 +243,22 @@ public class BulletManager : MonoBehaviour {
 			bulletPower = 500f;
 		}
 		else if(GameManager.Instance.currBulletGrade == GameManager.bulletGrade.STONE) {
-			bulletPower = (50 + (20 * (DataManager.Instance.GetWeaponLevel(0)+1)));
+			bulletPower = (50 + (20 * (DataManager.Instance.GetWeaponLevel((int)GameManager.bulletGrade.STONE)+1)));
 		}
 		else if(GameManager.Instance.currBulletGrade == GameManager.bulletGrade.MACE) {
-			bulletPower = (50 + (25 * (DataManager.Instance.GetWeaponLevel(1)+1)));
+			bulletPower = (50 + (25 * (DataManager.Instance.GetWeaponLevel((int)GameManager.bulletGrade.MACE)+1)));
 		}
 		else if(GameManager.Instance.currBulletGrade == GameManager.bulletGrade.WEIGHT) {
-			bulletPower = (50 + (30 * (DataManager.Instance.GetWeaponLevel(2)+1)));
+			bulletPower = (50 + (30 * (DataManager.Instance.GetWeaponLevel((int)GameManager.bulletGrade.WEIGHT)+1)));
 		}	
 		else if(GameManager.Instance.currBulletGrade == GameManager.bulletGrade.EGG) {
-			bulletPower = (50 + (35 * (DataManager.Instance.GetWeaponLevel(3)+1)));
+			bulletPower = (50 + (35 * (DataManager.Instance.GetWeaponLevel((int)GameManager.bulletGrade.EGG)+1)));
 		}
 		else if(GameManager.Instance.currBulletGrade == GameManager.bulletGrade.FRUIT) {
-			bulletPower = (50 + (40 * (DataManager.Instance.GetWeaponLevel(4)+1)));
+			bulletPower = (50 + (40 * (DataManager.Instance.GetWeaponLevel((int)GameManager.bulletGrade.FRUIT)+1)));
 		}	
 		else if(GameManager.Instance.currBulletGrade == GameManager.bulletGrade.TOOL) {
-			bulletPower = (50 + (40 * (DataManager.Instance.GetWeaponLevel(5)+1)));
+			bulletPower = (50 + (40 * (DataManager.Instance.GetWeaponLevel((int)GameManager.bulletGrade.TOOL)+1)));
 		}
 		
 		bulletPower = bulletPower * (1f + (DataManager.Instance.gameLevel.Value/100f));
