@@ -58,8 +58,8 @@ public class TimerScript : MonoBehaviour {
 			GameManager.Instance.currLevel = 1;
 		}else if( GameManager.Instance.currState == GameManager.gameState.GAME )
 		{
-			int ts = Mathf.FloorToInt(Time.time - previousTime);
-			if (ts >= 1)
+			int elapsedSeconds = Mathf.FloorToInt(Time.time - previousTime);
+			if (elapsedSeconds >= 1)
 			{
 				previousTime = Time.time;
 				tickSkill();
@@ -176,8 +176,7 @@ public class TimerScript : MonoBehaviour {
 	}
 
 	public int secondsToNextWave() {
-		int ret = 30 - roundedRestSeconds % 30;
-		return ret;
+		return 30 - roundedRestSeconds % 30;
 
 	}
 
@@ -210,16 +209,16 @@ public class TimerScript : MonoBehaviour {
 		if (index == 0) {//Multi
 			Debug.Log("add skill 0");
 			DataManager.Instance.m_curMultiCount.Value += 5;
-			GameManager.Instance.bulletCounts[1] += 5;
+			GameManager.Instance.bulletCounts[(int)GameManager.bulletOption.SHOT] += 5;
 		} else if (index == 1) {//Pierce
 			DataManager.Instance.m_curPierceCount.Value += 5;
-			GameManager.Instance.bulletCounts[2] += 5;
+			GameManager.Instance.bulletCounts[(int)GameManager.bulletOption.PIERCE] += 5;
 		} else if (index == 2) {//Dog
 			DataManager.Instance.m_curDogCount.Value ++;
-			GameManager.Instance.bulletCounts[3] ++;
+			GameManager.Instance.bulletCounts[(int)GameManager.bulletOption.DOG] ++;
 		} else if (index == 3) {//Bomb
 			DataManager.Instance.m_curBombCount.Value += 2;
-			GameManager.Instance.bulletCounts[4] += 2;
+			GameManager.Instance.bulletCounts[(int)GameManager.bulletOption.BOMB] += 2;
 		}
 	}
 
