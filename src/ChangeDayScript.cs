@@ -65,7 +65,7 @@ public class ChangeDayScript : MonoBehaviour {
 		transform.GetChild(1).renderer.material.mainTexture = bgTextures[(int)currentSeason*2];
 		transform.GetChild(2).renderer.material.mainTexture = bgTextures[(int)currentSeason*2];	
 		fireFly = effects[(int)currentSeason];
-		if(currentSeason > 0) {
+		if(currentSeason > season.Spring) {
 			fireFly.SetActive(true);
 		}
 	}
