@@ -19,8 +19,7 @@ public class materialManager : MonoBehaviour {
 				
 				
 				if (_instance == null) {
-					GameObject go = new GameObject("materialManager");
-					_instance = go.AddComponent<materialManager>();
+					_instance = new GameObject("materialManager").AddComponent<materialManager>();
 				}
 			}
 			return _instance;
@@ -40,43 +39,43 @@ public class materialManager : MonoBehaviour {
 	}
 
 	public void GenMaterial(Vector3 _pos, int kind) {
-		Vector3 temp = _pos;
-		temp.y = temp.y + 1;
-		GameObject _mat  = Instantiate(m_materialPrefabs[kind-1], temp, m_materialPrefabs[kind-1].transform.rotation) as GameObject;
+		Vector3 spawnPos = _pos;
+		spawnPos.y = spawnPos.y + 1;
+		GameObject _mat  = Instantiate(m_materialPrefabs[kind-1], spawnPos, m_materialPrefabs[kind-1].transform.rotation) as GameObject;
 		_mat.SetActive(true);
 	}
 
 	public void RandomMaterial(Vector3 _pos) {
-		float _num = Random.Range(0f, 100f);
+		float roll = Random.Range(0f, 100f);
 		if (GameManager.Instance.currentGameMode == GameManager.gameMode.STORY) {
 			if (GameManager.Instance.currentWave > 0 && GameManager.Instance.currentWave <= 10) {
-				if (_num <= 2) {
+				if (roll <= 2) {
 					GenMaterial(_pos, 1);
-				}else if(_num > 2 && _num <= 3){
+				}else if(roll > 2 && roll <= 3){
 					GenMaterial(_pos, 2);
-				}else if (_num > 3 && _num <= 4.5) {
+				}else if (roll > 3 && roll <= 4.5) {
 					GenMaterial(_pos, 3);
-				}else if (_num > 4.5 && _num <= 6) {
+				}else if (roll > 4.5 && roll <= 6) {
 					GenMaterial(_pos, 4);
 				}
 			}else if(GameManager.Instance.currentWave > 10 && GameManager.Instance.currentWave <= 30){
-				if (_num <= 2.5) {
+				if (roll <= 2.5) {
 					GenMaterial(_pos, 1);
-				}else if(_num > 2.5 && _num <= 4){
+				}else if(roll > 2.5 && roll <= 4){
 					GenMaterial(_pos, 2);
-				}else if (_num > 4 && _num <= 5) {
+				}else if (roll > 4 && roll <= 5) {
 					GenMaterial(_pos, 3);
-				}else if (_num > 5 && _num <= 7.5) {
+				}else if (roll > 5 && roll <= 7.5) {
 					GenMaterial(_pos, 4);
 				}
 			}else if(GameManager.Instance.currentWave > 30){
-				if (_num <= 3) {
+				if (roll <= 3) {
 					GenMaterial(_pos, 1);
-				}else if(_num > 3 && _num <= 5){
+				}else if(roll > 3 && roll <= 5){
 					GenMaterial(_pos, 2);
-				}else if (_num > 5 && _num <= 6.5) {
+				}else if (roll > 5 && roll <= 6.5) {
 					GenMaterial(_pos, 3);
-				}else if (_num > 6.5 && _num <= 9.5) {
+				}else if (roll > 6.5 && roll <= 9.5) {
 					GenMaterial(_pos, 4);
 				}
 			}
