@@ -8,7 +8,7 @@ public class PulseScript : MonoBehaviour {
 
 	public bool bPetPulse;
 	private float startTime;
-	private float deltaTime;
+	private float currentTime;
 
 	private Vector3 petPulseScale = new Vector3(0.1f, 0.1f, 0.1f);
 	private Vector3 nonPetPulseScale = new Vector3(0.15f, 0.15f, 0.15f);
@@ -20,15 +20,15 @@ public class PulseScript : MonoBehaviour {
 	
 		startTime = Time.time;
 		thisTransform = transform;
-		changeColor = (Color32)thisTransform.renderer.material.GetColor("_Color");
+		changeColor = thisTransform.renderer.material.GetColor("_Color");
 	}
 	
 	// Update is called once per frame
 	void Update () {
 	
 		// Growth and fading are per frame, not scaled by time.
-		deltaTime = Time.time;
-		if(deltaTime - startTime > 1.5f)
+		currentTime = Time.time;
+		if(currentTime - startTime > 1.5f)
 		{
 			bPetPulse = false;
 			Destroy(gameObject);
