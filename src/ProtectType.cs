@@ -11,10 +11,10 @@ using Security;
 public class ProtectType
 {
 	// password.
-	protected string pzqnruq;
+	protected string password;
 
 	// encrypted value.
-	protected string omiurq;
+	protected string encryptedValue;
 
 	// real value.
 	protected long do_not_hacking;
@@ -45,7 +45,7 @@ public class ProtectType
 			// The int overload of Random.Range excludes its upper bound 62, so every index falls
 			// inside the 62-character table; a second Init call appends 16 more characters to the
 			// existing password.
-			this.pzqnruq += words[UnityEngine.Random.Range(0,62)];
+			this.password += words[UnityEngine.Random.Range(0,words.Length)];
 		}
 		
 		// initialize.
@@ -71,9 +71,9 @@ public class ProtectType
 			AESCipher aes = AESCipher.Instance;
 			// ini.
 			
-			aes.Init(pzqnruq, pzqnruq);
+			aes.Init(password, password);
 			// encryption.
-			omiurq = aes.Encrypt( val);
+			encryptedValue = aes.Encrypt( val);
 		}
 		get 
 		{
@@ -81,8 +81,8 @@ public class ProtectType
 
 			// The cipher is set to this object's password before each decrypt, so the result never
 			// depends on what an earlier call left in it.
-			aes.Init(pzqnruq,pzqnruq);
-			string val = aes.Decrypt( omiurq );
+			aes.Init(password,password);
+			string val = aes.Decrypt( encryptedValue );
 			return Int32.Parse( val );
 		}
 	}

@@ -11,7 +11,7 @@ using Security;
 public class ProtectTypeSave
 {
     // password.
-    protected string pzqnruq;
+    protected string password;
 
     // real value.
     protected int can_not_be_hacked;
@@ -31,7 +31,7 @@ public class ProtectTypeSave
     /// </summary>
     public void Init()
     {
-        pzqnruq = DataManager.Instance.ProtectTypeSaveKey;
+        password = DataManager.Instance.ProtectTypeSaveKey;
         // Unity's GetString returns an empty string for a missing key, so on a first run this
         // stores an encrypted 0 under the key.
         if (PlayerPrefs.GetString(key) == null || PlayerPrefs.GetString(key) == string.Empty)
@@ -42,7 +42,7 @@ public class ProtectTypeSave
         {
             AESCipher aes = AESCipher.Instance;
 
-            aes.Init(pzqnruq, pzqnruq);
+            aes.Init(password, password);
             string val = aes.Decrypt(PlayerPrefs.GetString(key));
             // Assigning through Value writes the stored string back and fills the plain copy,
             // which would otherwise stay unset after loading.
@@ -60,7 +60,7 @@ public class ProtectTypeSave
         {
             AESCipher aes = AESCipher.Instance;
 
-            aes.Init(pzqnruq, pzqnruq);
+            aes.Init(password, password);
             string val = aes.Decrypt(PlayerPrefs.GetString(key));
             return Int32.Parse(val);
         }
@@ -76,7 +76,7 @@ public class ProtectTypeSave
             AESCipher aes = AESCipher.Instance;
             // ini.
 
-            aes.Init(pzqnruq, pzqnruq);
+            aes.Init(password, password);
             // encryption.
             PlayerPrefs.SetString(key, aes.Encrypt(val));
         }
