@@ -194,9 +194,9 @@ public class UIGameOverController : MonoBehaviour {
 				updateRecommand();
 
 				bool buyState = false;
-				if (GameManager.moneySystem == 0) {
+				if (GameManager.moneySystem == (int)MoneySystem.Australility) {
 					buyState = true;
-				} else if (GameManager.moneySystem == 1) {
+				} else if (GameManager.moneySystem == (int)MoneySystem.Norland) {
 					float price = getRecGoodPrice (currentRecGood);
 					if (DataManager.Instance.myWool.Value - price >= 0) {
 						buyState = true;
@@ -206,7 +206,7 @@ public class UIGameOverController : MonoBehaviour {
 				if (buyState) {
 					NGUITools.SetActive(m_buyButton, true);
 					NGUITools.SetActive(m_buyDoneButton, false);
-					((UILabel)m_buyButton.transform.FindChild("Label").GetComponent<UILabel>()).text = Localization.instance.Get ("Buy");
+					m_buyButton.transform.FindChild("Label").GetComponent<UILabel>().text = Localization.instance.Get ("Buy");
 					StartCoroutine(GameOverPageAni());
 				}
 
@@ -214,10 +214,10 @@ public class UIGameOverController : MonoBehaviour {
 				if(UIController.Instance.m_prevLevel < DataManager.Instance.gameLevel.Value){
 					int skillIndex = -1;
 					for(int i =0;i<4;i++){
-						int index = DataManager.Instance.GetUnlockSkills(i);
-						if (index == 0) {
-							int unlockSkill = DataManager.Instance.skillUnlockLevel [i];
-							if (DataManager.Instance.gameLevel.Value >= unlockSkill) {
+						int unlockState = DataManager.Instance.GetUnlockSkills(i);
+						if (unlockState == 0) {
+							int unlockLevel = DataManager.Instance.skillUnlockLevel [i];
+							if (DataManager.Instance.gameLevel.Value >= unlockLevel) {
 								DataManager.Instance.SetUnlockSkills (i, 1);
 								skillIndex = i;
 								break;
@@ -420,16 +420,16 @@ public class UIGameOverController : MonoBehaviour {
 		}
 
 		private bool GetTaskStatus(){
-			bool temp = false;
+			bool tasksFinished = false;
 			if (GameManager.Instance.questCountOfStage (GameManager.Instance.currentStage) == 1 && GameManager.Instance.currentQuestOneStatus == GameManager.gameQuestStatus.FINISHED) {
-				temp = true;
+				tasksFinished = true;
 			}
 
 			if(GameManager.Instance.questCountOfStage (GameManager.Instance.currentStage) == 2 && GameManager.Instance.currentQuestOneStatus == GameManager.gameQuestStatus.FINISHED && GameManager.Instance.currentQuestTwoStatus == GameManager.gameQuestStatus.FINISHED){
-				temp = true;
+				tasksFinished = true;
 			}
 
-			return temp;
+			return tasksFinished;
 		}
 
 		//========================================================================
@@ -596,7 +596,7 @@ public class UIGameOverController : MonoBehaviour {
 			if (currentRecGood == recommandationGoods.Tools) {
 				m_highScore.transform.FindChild("item").GetComponent<UISlicedSprite>().spriteName = "spanner";
 				m_highScore.transform.FindChild("Text Label").GetComponent<UILabel>().text = "扳手";
-				if (GameManager.moneySystem == 0) {
+				if (GameManager.moneySystem == (int)MoneySystem.Australility) {
 					m_highScore.transform.FindChild("Price Label").GetComponent<UILabel>().text = "" + DataManager.Instance.GetWeaponPrices (5, 0);
 				} else {
 					m_highScore.transform.FindChild("Price Label").GetComponent<UILabel>().text = "" + DataManager.Instance.GetWeaponPricesAlter (5, 0);
@@ -606,7 +606,7 @@ public class UIGameOverController : MonoBehaviour {
 			} else if(currentRecGood == recommandationGoods.Fruits){
 				m_highScore.transform.FindChild("item").GetComponent<UISlicedSprite>().spriteName = "fruit";
 				m_highScore.transform.FindChild("Text Label").GetComponent<UILabel>().text = "水果";
-				if (GameManager.moneySystem == 0) {
+				if (GameManager.moneySystem == (int)MoneySystem.Australility) {
 					m_highScore.transform.FindChild("Price Label").GetComponent<UILabel>().text = "" + DataManager.Instance.GetWeaponPrices (4, 0);
 				} else {
 					m_highScore.transform.FindChild("Price Label").GetComponent<UILabel>().text = "" + DataManager.Instance.GetWeaponPricesAlter (4, 0);
@@ -616,7 +616,7 @@ public class UIGameOverController : MonoBehaviour {
 			} else if(currentRecGood == recommandationGoods.Shots){
 				m_highScore.transform.FindChild("item").GetComponent<UISlicedSprite>().spriteName = "tweaker";
 				m_highScore.transform.FindChild("Text Label").GetComponent<UILabel>().text = "无限弹弓";
-				if (GameManager.moneySystem == 0) {
+				if (GameManager.moneySystem == (int)MoneySystem.Australility) {
 					m_highScore.transform.FindChild("Price Label").GetComponent<UILabel>().text = "" + (DataManager.Instance.GetTweakerPrice (1, 2) / 10.0f).ToString ();
 				} else {
 					m_highScore.transform.FindChild("Price Label").GetComponent<UILabel>().text = "" + (DataManager.Instance.GetTweakerPrice (2, 2) / 10.0f).ToString ();
@@ -624,7 +624,7 @@ public class UIGameOverController : MonoBehaviour {
 			} else{
 				m_highScore.transform.FindChild("item").GetComponent<UISlicedSprite>().spriteName = "coin3";
 				m_highScore.transform.FindChild("Text Label").GetComponent<UILabel>().text = "40000金币";
-				if (GameManager.moneySystem == 0) {
+				if (GameManager.moneySystem == (int)MoneySystem.Australility) {
 					m_highScore.transform.FindChild("Price Label").GetComponent<UILabel>().text = "" + (DataManager.Instance.GetCoinPrice (1, 2) / 10.0f).ToString ();
 				} else {
 					m_highScore.transform.FindChild("Price Label").GetComponent<UILabel>().text = "" + DataManager.Instance.GetCoinPrice (2, 2).ToString ();
@@ -653,7 +653,7 @@ public class UIGameOverController : MonoBehaviour {
 			NGUITools.SetActive(m_buyDoneButton, false);
 
 			Debug.Log ("buy recommand");
-			if (GameManager.moneySystem == 0) {
+			if (GameManager.moneySystem == (int)MoneySystem.Australility) {
 				if(currentRecGood == recommandationGoods.Tools){
 					NativeExtention.Instance.InAppPurchase(NativeExtention.EInAppPurchseID.InAppBuyWeapon6);
 				}else if(currentRecGood == recommandationGoods.Fruits){
@@ -677,7 +677,7 @@ public class UIGameOverController : MonoBehaviour {
 		}
 
 		public float getRecGoodPrice(recommandationGoods goodIndex){
-			if (GameManager.moneySystem == 0) {
+			if (GameManager.moneySystem == (int)MoneySystem.Australility) {
 				if (goodIndex == recommandationGoods.Fruits) {
 					return DataManager.Instance.GetWeaponPrices (4, 0);
 				} else if (goodIndex == recommandationGoods.Tools) {
@@ -722,6 +722,6 @@ public class UIGameOverController : MonoBehaviour {
 
 		public void buyRecComplete(){
 			NGUITools.SetActive(m_buyButton, true);
-			((UILabel)m_buyButton.transform.FindChild("Label").GetComponent<UILabel>()).text = Localization.instance.Get ("GotIt");
+			m_buyButton.transform.FindChild("Label").GetComponent<UILabel>().text = Localization.instance.Get ("GotIt");
 		}
 	}
