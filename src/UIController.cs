@@ -313,7 +313,7 @@ public class UIController : MonoBehaviour {
 		// Starting in cleanup with progress at 1.0 makes the first fixed steps open Title and pass
 		// the loading wait at once.
 		m_nextUIScene = EUIScene.Title;
-		updateSceneDelegate = (UpdateDelegate)UpdateSceneCleanup;
+		updateSceneDelegate = UpdateSceneCleanup;
 		m_loadingProgress = 1.0f;
 		
 	}
@@ -356,7 +356,7 @@ public class UIController : MonoBehaviour {
 		// Once current equals next, UpdateSceneRun idles until SwitchScene changes the target.
 		m_curUIScene = m_nextUIScene;
 		
-		updateSceneDelegate = (UpdateDelegate)UpdateSceneFadeIn;
+		updateSceneDelegate = UpdateSceneFadeIn;
 		
 		// The scene buttons appear on entering Lobby, except when backFlag is 3.
 		if(m_nextUIScene == EUIScene.Lobby && backFlag != 3)
@@ -377,7 +377,7 @@ public class UIController : MonoBehaviour {
 		if(m_panelFadeInOut.GetComponent<UISprite>().alpha <= 0.0f)
 		{
 			
-			updateSceneDelegate = (UpdateDelegate)UpdateSceneLoad;
+			updateSceneDelegate = UpdateSceneLoad;
 			
 			m_panelFadeInOut.GetComponent<UISprite>().alpha = 0.0f;
 			NGUITools.SetActive(m_panelFadeInOut, false);
@@ -390,7 +390,7 @@ public class UIController : MonoBehaviour {
 		{
 			
 		}
-		updateSceneDelegate = (UpdateDelegate)UpdateSceneLoadingScreen;
+		updateSceneDelegate = UpdateSceneLoadingScreen;
 	}
 	
 	void UpdateSceneLoadingScreen()
@@ -399,7 +399,7 @@ public class UIController : MonoBehaviour {
 		// passed 1 or more.
 		if(m_loadingProgress >= 1.0f)
 		{
-			updateSceneDelegate = (UpdateDelegate)UpdateSceneRun;
+			updateSceneDelegate = UpdateSceneRun;
 			m_loadingProgress = 0.0f;
 		}
 
@@ -409,7 +409,7 @@ public class UIController : MonoBehaviour {
 	{
 		if(m_curUIScene != m_nextUIScene)
 		{
-			updateSceneDelegate = (UpdateDelegate)UpdateSceneFadeOut;
+			updateSceneDelegate = UpdateSceneFadeOut;
 		}
 	}
 	
@@ -423,7 +423,7 @@ public class UIController : MonoBehaviour {
 		if(m_panelFadeInOut.GetComponent<UISprite>().alpha > 1.0f)
 		{
 			m_panelFadeInOut.GetComponent<UISprite>().alpha = 1.0f;	
-			updateSceneDelegate = (UpdateDelegate)UpdateSceneUnload;
+			updateSceneDelegate = UpdateSceneUnload;
 		}
 		
 	}
@@ -438,7 +438,7 @@ public class UIController : MonoBehaviour {
 			NGUITools.SetActive(m_uiControllers[(int)m_curUIScene], false);
 		}
 		
-		updateSceneDelegate = (UpdateDelegate)UpdateSceneCleanup;
+		updateSceneDelegate = UpdateSceneCleanup;
 	}
 	
 	// # Button 클릭시 Sound 출력
