@@ -263,14 +263,14 @@ public class SceneSwitch : MonoBehaviour {
 			string targetName = go.name;
 			string replaceText = "pass";
 			int index = targetName.IndexOf(replaceText);
-			string cleanPath = (index < 0) ? targetName : targetName.Remove(index, replaceText.Length);
+			string numberText = (index < 0) ? targetName : targetName.Remove(index, replaceText.Length);
 			
 			transform.FindChild ("Buttons").FindChild ("UIButtons").gameObject.SetActive(false);
 			transform.FindChild ("UI Story Mode").gameObject.SetActive(false);
 			transform.FindChild ("UI Endless Mode").gameObject.SetActive(false);
 			transform.FindChild ("Buttons").FindChild ("GameButtons").gameObject.SetActive(false);
 			
-			GameManager.Instance.currentStage = int.Parse(cleanPath);
+			GameManager.Instance.currentStage = int.Parse(numberText);
 			NGUITools.SetActive(m_stagePanel, true);
 			UIController.Instance.setupStagePanel(GameManager.Instance.currentStage);
 
@@ -288,9 +288,9 @@ public class SceneSwitch : MonoBehaviour {
 			string targetName = go.name;
 			string replaceText = "Scene";
 			int index = targetName.IndexOf(replaceText);
-			string cleanPath = (index < 0) ? targetName : targetName.Remove(index, replaceText.Length);
+			string numberText = (index < 0) ? targetName : targetName.Remove(index, replaceText.Length);
 			
-			GameManager.Instance.currentScene = int.Parse(cleanPath);
+			GameManager.Instance.currentScene = int.Parse(numberText);
 			
 			if(DataManager.Instance.GetUnlockStagesState(19) >= 0){
 				DataManager.Instance.EndlessModeSceneStatus= 3;
@@ -408,7 +408,7 @@ public class SceneSwitch : MonoBehaviour {
 		}
 
 		transform.FindChild("Buttons").gameObject.SetActive(false);
-		m_ChapterTexture.gameObject.SetActive(true);
+		m_ChapterTexture.SetActive(true);
 	}
 
 	private void OnEnterGameClick(GameObject go)
