@@ -28,9 +28,9 @@ public class InAppSlingshot : MonoBehaviour {
 			
 			m_slingshots[i].countLabel = eachSlingshot.FindChild ("Count Label").GetComponent<UILabel>();
             m_slingshots[i].coinSprite = eachSlingshot.FindChild("Coin Sprite").GetComponent<UISprite>();
-			int price = DataManager.Instance.GetTweakerPrice(0,i);
+			int count = DataManager.Instance.GetTweakerPrice(0,i);
 			// A count of 9999 in the price table is shown as fixed text instead of an "x" count.
-			if(price!=9999)
+			if(count!=9999)
             {
 
 			    m_slingshots[i].countLabel.text = "x"+DataManager.Instance.GetTweakerPrice (0, i).ToString ();
@@ -146,9 +146,9 @@ public class InAppSlingshot : MonoBehaviour {
             if (DataManager.Instance.tweekBuyWay[m_index] == (int)BuyWay.ByGold)
             {
                 // The row 1 price is integer-divided by 10 before the comparison. A price of 45
-                // costs 4 coins, and a balance of exactly 4 is enough because num may be 0.
-                int num = DataManager.Instance.myMoney.Value - DataManager.Instance.GetTweakerPrice(1, m_index) / 10;
-                if (num >= 0)
+                // costs 4 coins, and a balance of exactly 4 is enough because moneyLeft may be 0.
+                int moneyLeft = DataManager.Instance.myMoney.Value - DataManager.Instance.GetTweakerPrice(1, m_index) / 10;
+                if (moneyLeft >= 0)
                 {
                     // Offer 0 grants row 0 of entry 0, and every other offer grants row 0 of entry
                     // 1.
