@@ -91,9 +91,9 @@ public class ScoreManager : MonoBehaviour {
 	}
 	
 	void CheckComboDelay() {
-		float elapsedTime = Time.time; 
+		float now = Time.time; 
 		 
-		if(elapsedTime - m_startTime > 3f) {
+		if(now - m_startTime > 3f) {
 			if(m_oldCombo >= p_combo.Value) {
 				if(p_bestCombo.Value < p_combo.Value)
 					p_bestCombo.Value = p_combo.Value;
