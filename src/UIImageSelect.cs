@@ -90,8 +90,6 @@ public class UIImageSelect : MonoBehaviour
 			UIUserInfo.Instance.SetImage();
 		}
 		else if( m_imgType == IMG_TYPE_ALBUM ) {
-			byte[] copyImg = mAlbumByteImage;
-
 			UIUserInfo.Instance.SetImageTexture(mProfileImg);
 		}
 		else if( m_imgType == null ) { 
@@ -140,8 +138,8 @@ public class UIImageSelect : MonoBehaviour
 	
 	void OnClickBasicImageButton(GameObject go) 
 	{
-		string[] name = go.name.Split(' ');
-		int i = int.Parse(name[1]);
+		string[] nameParts = go.name.Split(' ');
+		int i = int.Parse(nameParts[1]);
 		mImgId = basicImageId[i];
 		mImgUrl = basicImageUrl[i];
 		m_imgType = IMG_TYPE_BASE;
