@@ -87,11 +87,11 @@ public class SetStageState : MonoBehaviour {
 		}
 	}
 
-	void SetStars(Transform stage,int star)
+	void SetStars(Transform stageButton,int star)
 	{
 		for(int i=0;i<star;i++)
 		{
-			stage.FindChild("stars").GetChild(i).GetChild(0).gameObject.SetActive(true);
+			stageButton.FindChild("stars").GetChild(i).GetChild(0).gameObject.SetActive(true);
 		}
 	}
 }
