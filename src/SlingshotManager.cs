@@ -143,7 +143,7 @@ public class SlingshotManager : MonoBehaviour
 			// 200; otherwise the count is clamped to the maximum and progress is cleared.
 			DataManager.Instance.m_curAddSlingshotTime.Value = DataManager.Instance.m_curAddSlingshotTime.Value + (int)diff.TotalSeconds;
 			print("Slingshot curAddSlingshotTime1 : "+DataManager.Instance.m_curAddSlingshotTime.Value);
-			DataManager.Instance.m_numSlingshot.Value = DataManager.Instance.m_numSlingshot.Value + (int)(DataManager.Instance.m_curAddSlingshotTime.Value/ADD_SLINGSHOT_TIME);
+			DataManager.Instance.m_numSlingshot.Value = DataManager.Instance.m_numSlingshot.Value + DataManager.Instance.m_curAddSlingshotTime.Value/ADD_SLINGSHOT_TIME;
 			
 			//<<<<<<<<<<<<<<<MAX 체크 추가
 		if (DataManager.Instance.m_numSlingshot.Value < MAX_NUM_SLINGSHOT) {
