@@ -132,7 +132,7 @@ public class SetData : MonoBehaviour {
 					FenceIndex = 2;
 				}
 				else {
-					NGUITools.SetActive(m_introduce.transform.gameObject, false);
+					NGUITools.SetActive(m_introduce.gameObject, false);
 					ShowMaterialLess();
 				}
 			}

@@ -104,7 +104,7 @@ public class SetMaterialData : MonoBehaviour {
 	void Concel()
 	{
 		NGUITools.SetActive(transform.parent.FindChild("Introduce").FindChild("Label").gameObject,true);
-		NGUITools.SetActive(transform.gameObject,false);
+		NGUITools.SetActive(gameObject,false);
 		NGUITools.SetActive(m_Material,true);
 		NGUITools.SetActive(m_Identify,true);
 	}

@@ -5,7 +5,7 @@ public class UmengManager : MonoBehaviour {
 	private bool isPause = true;
 	
 	void Awake () {
-		DontDestroyOnLoad(transform.gameObject);
+		DontDestroyOnLoad(gameObject);
 		
 		Umeng.Analytics.onResume(Umeng.Analytics.AppKey, Umeng.Analytics.ChannelId);
 	}
