@@ -124,22 +124,22 @@ public class SetWeaponAttribute : MonoBehaviour {
 		switch(GameManager.Instance.itemSlot1)
 		{
 		case GameManager.bulletGrade.STONE:
-			level = DataManager.Instance.GetWeaponLevel(0);
+			level = DataManager.Instance.GetWeaponLevel((int)GameManager.bulletGrade.STONE);
 			break;
 		case GameManager.bulletGrade.MACE:
-			level = DataManager.Instance.GetWeaponLevel(1);
+			level = DataManager.Instance.GetWeaponLevel((int)GameManager.bulletGrade.MACE);
 			break;
 			case GameManager.bulletGrade.WEIGHT:
-			level = DataManager.Instance.GetWeaponLevel(2);
+			level = DataManager.Instance.GetWeaponLevel((int)GameManager.bulletGrade.WEIGHT);
 			break;
 		case GameManager.bulletGrade.EGG:
-			level = DataManager.Instance.GetWeaponLevel(3);
+			level = DataManager.Instance.GetWeaponLevel((int)GameManager.bulletGrade.EGG);
 			break;
 		case GameManager.bulletGrade.FRUIT:
-			level = DataManager.Instance.GetWeaponLevel(4);
+			level = DataManager.Instance.GetWeaponLevel((int)GameManager.bulletGrade.FRUIT);
 			break;
 		case GameManager.bulletGrade.TOOL:
-			level = DataManager.Instance.GetWeaponLevel(5);
+			level = DataManager.Instance.GetWeaponLevel((int)GameManager.bulletGrade.TOOL);
 			break;
 		}
 	
