@@ -501,11 +501,11 @@ public class PlayerController : MonoBehaviour {
 			{
 				GameManager.Instance.clipCounts--;
 			}
-			if((int)GameManager.Instance.currBulletOption != (int)GameManager.bulletOption.NULL)
+			if(GameManager.Instance.currBulletOption != GameManager.bulletOption.NULL)
 			{
 				GameManager.Instance.logBullet((int)GameManager.Instance.currBulletOption - 1);
 			}
-			if((int)GameManager.Instance.currBulletOption != (int)GameManager.bulletOption.NULL)
+			if(GameManager.Instance.currBulletOption != GameManager.bulletOption.NULL)
 			{
 				GameManager.Instance.skillUsedCount++;
 			}
@@ -514,7 +514,7 @@ public class PlayerController : MonoBehaviour {
 			{
 				DataManager.Instance.setBulletCounts((int)GameManager.Instance.currBulletOption - 1, GameManager.Instance.bulletCounts[(int)GameManager.Instance.currBulletOption]);
 			}
-			if((int)GameManager.Instance.currBulletOption == (int)GameManager.bulletOption.NULL)
+			if(GameManager.Instance.currBulletOption == GameManager.bulletOption.NULL)
 			{
 				if(DataManager.Instance.clipLevel >= 0 && GameManager.Instance.clipCounts <= 0)
 				{

@@ -17,7 +17,7 @@ public class UIImageSelect : MonoBehaviour
 
 	public static string[] basicImageId;
 
-	public static Texture[] basicImag;
+	public static Texture[] basicImages;
 
 	public GameObject m_profileImage;
 	public GameObject m_basicImageParentPos;
@@ -111,7 +111,7 @@ public class UIImageSelect : MonoBehaviour
 
 	void SetBasicImageInfo()
 	{
-		basicImag = new Texture[basicImageUrl.Length];
+		basicImages = new Texture[basicImageUrl.Length];
 		m_basicImageButtons = new GameObject[basicImageUrl.Length];
 		m_basicImageButtonELs = new UIEventListener[basicImageUrl.Length];
 
@@ -127,11 +127,11 @@ public class UIImageSelect : MonoBehaviour
 			m_basicImageButtonELs[i].onClick = OnClickBasicImageButton;
 
 			if( basicImageUrl[i] == null ) {
-				basicImag[i] = null;
+				basicImages[i] = null;
 			}
 			else {
-				basicImag[i] = Utils.loadImage(basicImageUrl[i]);
-				m_basicImageButtons[i].GetComponent<UITexture>().mainTexture =  basicImag[i];
+				basicImages[i] = Utils.loadImage(basicImageUrl[i]);
+				m_basicImageButtons[i].GetComponent<UITexture>().mainTexture =  basicImages[i];
 			}
 		}
 	}
