@@ -159,10 +159,10 @@ public class UILobbyController : MonoBehaviour
             }
             else
             {
-                if (!DateTime.Today.ToString("dd-MM-yyyy").Equals(dayToCheck, StringComparison.Ordinal))
+                string now = DateTime.Today.ToString("dd-MM-yyyy"); 
+                if (!now.Equals(dayToCheck, StringComparison.Ordinal))
                     DataManager.Instance.launchedDays = 1;
 
-                string now = DateTime.Today.ToString("dd-MM-yyyy"); 
                 DataManager.Instance.lastLaunchDay = now;
 
 
